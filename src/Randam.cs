@@ -100,7 +100,7 @@ public class Randam : MonoBehaviour {
 
             for (int i = t_room.baseY; i < t_room.baseY + t_room.height; i++)
             {
-                g_map[i,spX] = (int)MapData.kabe;
+                g_map[i,spX] = (int)MapID.MAP_BOUNDARY;
             }
 
             splited_room1.baseX  = t_room.baseX;
@@ -108,7 +108,7 @@ public class Randam : MonoBehaviour {
             splited_room1.width  = spX - t_room.baseX;
             splited_room1.height = t_room.height;
 
-            // The cut column itself belongs to neither half; it stays a kabe line that MakeTrail
+            // The cut column itself belongs to neither half; it stays a MAP_BOUNDARY line that MakeTrail
             // corridors later cross.
             splited_room2.baseX  = spX + 1;
             splited_room2.baseY  = t_room.baseY;
@@ -128,7 +128,7 @@ public class Randam : MonoBehaviour {
 
             for (int i = t_room.baseX; i < t_room.baseX + t_room.width; i++)
             {
-                g_map[spY,i] = (int)MapData.kabe;
+                g_map[spY,i] = (int)MapID.MAP_BOUNDARY;
             }
 
             splited_room1.baseX  = t_room.baseX;
@@ -189,7 +189,7 @@ public class Randam : MonoBehaviour {
 
         for (int i = 0; i < n; i++)
         {
-            // Room sides range from 4 up to the full leaf size; the outer ring becomes kabe2, so
+            // Room sides range from 4 up to the full leaf size; the outer ring becomes MAP_WALL, so
             // the floor inside is 2 to size-2 cells.
             g_spaceVec [i].room.width =  Random.Range(0, g_spaceVec[i].width  - 4 + 1) + 4;
             g_spaceVec [i].room.height = Random.Range(0, g_spaceVec[i].height - 4 + 1) + 4;
@@ -206,9 +206,9 @@ public class Randam : MonoBehaviour {
                         j == g_spaceVec[i].room.baseY + g_spaceVec[i].room.height-1 ||
                         k == g_spaceVec[i].room.baseX ||
                         k == g_spaceVec[i].room.baseX + g_spaceVec[i].room.width-1)
-                        g_map[j,k] = (int)MapData.kabe2;
+                        g_map[j,k] = (int)MapID.MAP_WALL;
                     else
-                        g_map[j,k] = (int)MapData.room;
+                        g_map[j,k] = (int)MapID.MAP_ROOM;
                 }
             }
         }
@@ -223,25 +223,25 @@ public class Randam : MonoBehaviour {
             { 
                 switch (g_map[i,j])
                 {
-                case (int)MapData.kabe: //境界線
+                case (int)MapID.MAP_BOUNDARY: //境界線
                         // Grid cell (row i, column j) maps to world x = i*5, z = j*5, so each cell
                         // is a 5-unit square.
                         obj = Instantiate(BoundAry,new Vector3(i*5,0,j*5),Quaternion.identity) as GameObject;
 						obj.transform.parent=Map.transform;
                         break;
-                case (int)MapData.kabe2://壁
+                case (int)MapID.MAP_WALL://壁
                         obj = Instantiate(Wall,new Vector3(i*5,5,j*5),Quaternion.identity) as GameObject;
 						obj.transform.parent=Map.transform;
                         break;
-                case (int)MapData.room: //部屋
+                case (int)MapID.MAP_ROOM: //部屋
                         obj = Instantiate(Room,new Vector3(i*5,0,j*5),Quaternion.identity) as GameObject;
 						obj.transform.parent=Map.transform;
                             break;
-                case (int)MapData.trail://道
+                case (int)MapID.MAP_TRAIL://道
                         obj=Instantiate(Trail,new Vector3(i*5,0,j*5),Quaternion.identity) as GameObject;
 						obj.transform.parent=Map.transform;
                         break;
-				case (int)MapData.no:	//何もない
+				case (int)MapID.MAP_NOT_OBJECT:	//何もない
 						obj=Instantiate(MapNotObject,new Vector3(i*5,5,j*5),Quaternion.identity) as GameObject;
 						obj.transform.parent=Map.transform;
 						break;
@@ -269,7 +269,7 @@ public class Randam : MonoBehaviour {
                 // The corridor runs from the room's left wall out to the column just left of the
                 // leaf, which is the cut line shared with the neighbour.
                 for (int j = g_spaceVec[i].room.baseX; j >= g_spaceVec[i].baseX - 1; j--)
-                    g_map[y,j] = (int)MapData.trail;
+                    g_map[y,j] = (int)MapID.MAP_TRAIL;
 
 				obj=Instantiate(door1,new Vector3(y*5+2.5f,6f,g_spaceVec[i].room.baseX*5),Quaternion.Euler(0f,0f,0f)) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -285,7 +285,7 @@ public class Randam : MonoBehaviour {
                 // The loop ends on the column just past the leaf, so corridors from two adjacent
                 // leaves meet on the same cut line.
                 for (int j = x; j <= g_spaceVec[i].baseX + g_spaceVec[i].width; j++)
-                    g_map[y,j] = (int)MapData.trail;
+                    g_map[y,j] = (int)MapID.MAP_TRAIL;
 
 				obj=Instantiate(door1,new Vector3(y*5+2.5f,6f,x*5),Quaternion.Euler(0f,0f,0f)) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -297,7 +297,7 @@ public class Randam : MonoBehaviour {
                 x = g_spaceVec[i].room.baseX + Random.Range(1, g_spaceVec[i].room.width - 2 + 1);
 
                 for (int j = g_spaceVec[i].room.baseY; j >= g_spaceVec[i].baseY - 1; j--)
-                    g_map[j,x] = (int)MapData.trail;
+                    g_map[j,x] = (int)MapID.MAP_TRAIL;
 
 				obj=Instantiate(door1_tate,new Vector3(g_spaceVec[i].room.baseY*5,6f,x*5-2.5f),Quaternion.Euler(0,90f,0)) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -311,7 +311,7 @@ public class Randam : MonoBehaviour {
                 y = g_spaceVec[i].room.baseY + g_spaceVec[i].room.height - 1;
 
                 for (int j = y; j <= g_spaceVec[i].baseY + g_spaceVec[i].height; j++)
-                    g_map[j,x] = (int)MapData.trail;
+                    g_map[j,x] = (int)MapID.MAP_TRAIL;
 
 				obj=Instantiate(door1_tate,new Vector3(y*5,6f,x*5-2.5f),Quaternion.Euler(0,90f,0)) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -320,32 +320,32 @@ public class Randam : MonoBehaviour {
     }
 
 	/// <summary>
-	/// The first kabe cell found on row 0 or row 24 is used; row 0 is checked before row 24 at each
+	/// The first MAP_BOUNDARY cell found on row 0 or row 24 is used; row 0 is checked before row 24 at each
 	/// column.
 	/// </summary>
 	void DrawStart()
 	{
 		for(int i=0;i< 38;i++) {
-			if (g_map[0,i] == (int)MapData.kabe) {
+			if (g_map[0,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(StartRoom,new Vector3(-2f,0f,i*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 
 				obj=Instantiate(Player,new Vector3(-10f,1f,i*5),Quaternion.Euler(0f,90f,0f))as GameObject;
 				obj.transform.parent=Map.transform;
 
-				// Marking the cell as kei stops DrawWall from putting a wall over the start
+				// Marking the cell as MAP_ROAD stops DrawWall from putting a wall over the start
 				// opening.
-				g_map[0,i] =(int)MapData.kei;
+				g_map[0,i] =(int)MapID.MAP_ROAD;
 				return;
 			}
-			if (g_map[24,i] == (int)MapData.kabe) {
+			if (g_map[24,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(StartRoom,new Vector3(120f,0f,i*5),Quaternion.Euler(0,180f,0))as GameObject;
 				obj.transform.parent=Map.transform;
 
 				obj=Instantiate(Player,new Vector3(130f,1f,i*5),Quaternion.Euler(0f,270f,0f))as GameObject;
 				obj.transform.parent=Map.transform;
 
-				g_map[24,i] =(int)MapData.kei;
+				g_map[24,i] =(int)MapID.MAP_ROAD;
 				return;
 			}
 		}
@@ -353,18 +353,18 @@ public class Randam : MonoBehaviour {
 	void DrawGoal()
 	{
 		for(int i=0;i< 25;i++) {
-			if (g_map[i,0] == (int)MapData.kabe) {
+			if (g_map[i,0] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(doorP,new Vector3(i*5+2,4f,0),Quaternion.Euler(0f,180f,0f))as GameObject;
 				obj.transform.parent=Map.transform;
 				// Marking the cell as room stops DrawWall from putting a wall where the exit door
 				// stands.
-				g_map[i,0] =(int)MapData.room;
+				g_map[i,0] =(int)MapID.MAP_ROOM;
 				return;
 			}
-			if (g_map[i,37] == (int)MapData.kabe) {
+			if (g_map[i,37] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(doorP,new Vector3(i*5-2,4f,185f),Quaternion.Euler(0,0,0))as GameObject;
 				obj.transform.parent=Map.transform;
-				g_map[i,37] =(int)MapData.room;
+				g_map[i,37] =(int)MapID.MAP_ROOM;
 				return;
 			}
 		}
@@ -373,22 +373,22 @@ public class Randam : MonoBehaviour {
 	void DrawWall()
 	{
 		for(int i=0;i< 25;i++) {
-			if (g_map[i,0] == (int)MapData.kabe) {
+			if (g_map[i,0] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(i*5,5,0),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 			}			
-			if (g_map[i,37] == (int)MapData.kabe) {
+			if (g_map[i,37] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(i*5,5,185),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 
 			}
 		}
 		for(int i=0;i< 38;i++) {
-			if (g_map[0,i] == (int)MapData.kabe) {
+			if (g_map[0,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(0,5,i*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 			}			
-			if (g_map[24,i] == (int)MapData.kabe) {
+			if (g_map[24,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(120,5,i*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 
@@ -428,12 +428,12 @@ public class Randam : MonoBehaviour {
 			obj.transform.parent=Map.transform;
 		}
 		int toranum=0;
-		// Seven more fire traps go on random room, trail or kabe cells; the loop retries until it
+		// Seven more fire traps go on random room, trail or MAP_BOUNDARY cells; the loop retries until it
 		// has placed seven.
 		while (toranum < 7) {
 			int x = Random.Range(0,25);
 			int y = Random.Range(0,38);
-			if (g_map[x,y] == (int)MapData.room || g_map[x,y] == (int)MapData.trail || g_map[x,y] == (int)MapData.kabe) {
+			if (g_map[x,y] == (int)MapID.MAP_ROOM || g_map[x,y] == (int)MapID.MAP_TRAIL || g_map[x,y] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(fire_trap,new Vector3(x*5,0.01f,y*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
 				toranum++;

@@ -2,18 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-/// <summary>
-/// Cell codes stored in g_map. The code also writes 4 for a corridor cell and 5 for the boundary
-/// cell used by the start room; neither has an enum member.
-/// </summary>
-public enum MapID1 : int
-{
-
-    Land = 0,
-    RoomBound = 1,
-    RoomWall,
-    Room
-};
 
 /// <summary>
 /// Builds one 20x20 level in Start. Areas are split recursively and one walled room is placed per
@@ -263,18 +251,18 @@ public class RandamAlpha : MonoBehaviour
 		{
 			for (int j = 0; j < 20; j++)
 			{
-				if (g_map[i, j] == (int)MapID1.RoomBound)
+				if (g_map[i, j] == (int)MapID1.MAP_BOUNDARY)
 				{
 					obj = Instantiate(BoundAry, new Vector3(i * 4, 0, j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
 				}
-				else if(g_map[i, j] == (int)MapID1.RoomWall)
+				else if(g_map[i, j] == (int)MapID1.MAP_WALL)
 				{
 					//壁　天井
 					obj = Instantiate(Wall,new Vector3(i * 4, (0 + 4), j * 4),Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
 				}
-				else if(g_map[i, j] == (int)MapID1.Room)
+				else if(g_map[i, j] == (int)MapID1.MAP_ROOM)
 				{
 					obj = Instantiate(Room, new Vector3(i * 4, 0, j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
@@ -284,7 +272,7 @@ public class RandamAlpha : MonoBehaviour
 					obj = Instantiate(Trail, new Vector3(i * 4, 0, j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
 				}
-				else if(g_map[i, j] == (int)MapID1.Land)
+				else if(g_map[i, j] == (int)MapID1.MAP_NOT_OBJECT)
 				{
 					obj = Instantiate(MapNotObject, new Vector3(i * 4, (0 + 4), j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
@@ -379,7 +367,7 @@ public class RandamAlpha : MonoBehaviour
 
 		for(int i = 0; i < 20; i++)
 		{
-			if (g_map[0, i] == (int)MapID1.RoomBound)
+			if (g_map[0, i] == (int)MapID1.MAP_BOUNDARY)
 			{
 			
 				obj = Instantiate(StartRoom, new Vector3(-2, 0, i * 5),Quaternion.identity)as GameObject;
@@ -389,7 +377,7 @@ public class RandamAlpha : MonoBehaviour
 				g_map[0, i] = 5;
 				break;
 			}
-			else if (g_map[19, i] == (int)MapID1.RoomBound)
+			else if (g_map[19, i] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(StartRoom, new Vector3(76, 0, (i * 4)), Quaternion.Euler(0,180,0))as GameObject;
 				obj.transform.parent = Map.transform;
@@ -407,14 +395,14 @@ public class RandamAlpha : MonoBehaviour
 
 		for (int i = 0; i < 20; i++){
 
-			if (g_map[i, 0] == (int)MapID1.RoomBound)
+			if (g_map[i, 0] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(doorP, new Vector3((i * 4) + 2, 0 + 4, 0), Quaternion.Euler(0,180,0))as GameObject;
 				obj.transform.parent = Map.transform;
 				g_map[i, 0] = 3;
 				break;	
 			}
-			else if (g_map[i, 19] == (int)MapID1.RoomBound)
+			else if (g_map[i, 19] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(doorP, new Vector3((i * 4) - 2, 0 + 4, 76 + 19), Quaternion.Euler(0,0,0))as GameObject;
 				obj.transform.parent = Map.transform;
@@ -433,13 +421,13 @@ public class RandamAlpha : MonoBehaviour
 		
 		for (int i = 0; i < 20; i++)
 		{
-			if (g_map[i, 0] == (int)MapID1.RoomBound)
+			if (g_map[i, 0] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(Wall, new Vector3(i * 4, (0 + 4), 0),Quaternion.identity)as GameObject;
 				obj.transform.parent = Map.transform;
 			}
 			
-			if (g_map[i, 19] == (int)MapID1.RoomBound)
+			if (g_map[i, 19] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(Wall, new Vector3(i * 4, (0 + 4), 76),Quaternion.identity)as GameObject;
 				obj.transform.parent = Map.transform;
@@ -448,13 +436,13 @@ public class RandamAlpha : MonoBehaviour
 		}
 		for (int i = 0; i < 20; i++)
 		{
-			if (g_map[0, i] == (int)MapID1.RoomBound)
+			if (g_map[0, i] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(Wall, new Vector3(0, (0 + 4), i * 4),Quaternion.identity)as GameObject;
 				obj.transform.parent = Map.transform;
 			}
 			
-			if (g_map[19, i] == (int)MapID1.RoomBound)
+			if (g_map[19, i] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(Wall, new Vector3(76, (0 + 4), i * 4),Quaternion.identity)as GameObject;
 				obj.transform.parent = Map.transform;
