@@ -227,7 +227,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+        public static void LogError(object message) { Engine.errors++; Console.Error.WriteLine("Error: " + message); }
     }
 
     public static class Application

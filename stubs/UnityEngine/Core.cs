@@ -96,7 +96,14 @@ namespace UnityEngine
                 if (m == null) continue;
                 object arg = value;
                 if (m.GetParameters().Length == 1 && value is string s && m.GetParameters()[0].ParameterType == typeof(int)) arg = int.Parse(s);
-                m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+                try
+                {
+                    m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogError(e.InnerException);
+                }
             }
         }
 
@@ -219,6 +226,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         internal static string sceneName = "", sceneToLoad;
         internal static bool quit;
+        internal static int errors;
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.InScene && g.activeInHierarchy).ToList();
 
@@ -228,7 +236,15 @@ namespace UnityEngine
         static void Call(object target, string method)
         {
             MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            m?.Invoke(target, null);
+            try
+            {
+                m?.Invoke(target, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                // As Unity does, a script's exception is logged and the frame goes on.
+                Debug.LogError(e.InnerException);
+            }
         }
 
         static void Each(string method)

@@ -31,6 +31,9 @@ namespace UnityEngine
 
         public static bool QuitRequested => Engine.quit;
 
+        /// <summary>How many errors have been logged, scripts' exceptions among them.</summary>
+        public static int Errors => Engine.errors;
+
         public static void Press(string button) { Input.held.Add(button); Input.down.Add(button); }
         public static void Release(string button) { if (Input.held.Remove(button)) Input.up.Add(button); }
         public static void Key(KeyCode key) { Input.keysDown.Add(key); }
@@ -54,6 +57,7 @@ namespace UnityEngine
             Engine.sceneName = "";
             Engine.sceneToLoad = null;
             Engine.quit = false;
+            Engine.errors = 0;
             Input.held.Clear();
             Input.axes.Clear();
             Input.NextFrame();
