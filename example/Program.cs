@@ -21,7 +21,14 @@ public static class Program
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
             Console.WriteLine("> " + line);
-            if (!Shell.Execute(line, Console.Out)) break;
+            try
+            {
+                if (!Shell.Execute(line, Console.Out)) break;
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("  " + e.Message);
+            }
         }
     }
 }
@@ -116,15 +123,15 @@ public static class Shell
     }
 
     /// <summary>
-    /// The active object of that name (NAME#2 the second one, A/B the child B of A), or an
-    /// inactive child named in a path.
+    /// The active object of that name, or whose name goes on with its quality or bullets
+    /// ("カタナ" finds "カタナ +2"); NAME#2 is the second one, A/B the child B of A, inactive too.
     /// </summary>
     public static GameObject Find(string spec)
     {
         string[] path = spec.Split('/');
         string[] first = path[0].Split('#');
         int index = first.Length > 1 ? int.Parse(first[1]) - 1 : 0;
-        GameObject found = Host.SceneObjects().Where(g => g.activeInHierarchy && g.name == first[0]).ElementAtOrDefault(index);
+        GameObject found = Host.SceneObjects().Where(g => g.activeInHierarchy && (g.name == first[0] || g.name.StartsWith(first[0] + " ") || g.name.StartsWith(first[0] + "("))).ElementAtOrDefault(index);
         if (found == null) throw new ArgumentException("no active object named " + path[0]);
         foreach (string part in path.Skip(1))
         {
@@ -133,12 +140,12 @@ public static class Shell
         return found;
     }
 
-    /// <summary>Each gets OnTrigger(kind) with the other's collider, if that collider is on.</summary>
+    /// <summary>Each gets OnTrigger(kind) with the other's first collider that is on, if any.</summary>
     static void Touch(string kind, GameObject a, GameObject b)
     {
-        Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
-        if (cb != null && cb.enabled) a.SendMessage("OnTrigger" + kind, cb);
-        if (ca != null && ca.enabled) b.SendMessage("OnTrigger" + kind, ca);
+        Collider ca = a.GetComponents<Collider>().FirstOrDefault(c => c.enabled), cb = b.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+        if (cb != null) a.SendMessage("OnTrigger" + kind, cb);
+        if (ca != null) b.SendMessage("OnTrigger" + kind, ca);
     }
 
     /// <summary>What the screen would show: texts, gauges, icons, visible effects, the hand.</summary>

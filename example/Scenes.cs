@@ -304,7 +304,9 @@ public static class Scenes
     /// <summary>The player tagged Player, with its camera, right arm, equip points and the trigger zones that the AIs test for.</summary>
     static GameObject Player(float x, float z)
     {
-        GameObject player = Box(Obj("Player", null, "Player", x, 1.5f, z), 1, 2, 1);
+        GameObject player = Obj("Player", null, "Player", x, 1.5f, z);
+        Add<CharacterController>(player);
+        Box(player, 1, 2, 1);
         Add<Player>(player);
         PlayerItemBox itemBox = Add<PlayerItemBox>(player);
         SpecialAbility ability = Add<SpecialAbility>(player);
@@ -389,6 +391,11 @@ public static class Scenes
         Place(Item("回復薬"), 0, 1, 80);
         Place(Item("血清"), 0, 1, 96);
         Place(stairs, 0, 0, 112);
+        float[] tiles = { 8, 12, 20, 28, 32, 40, 48, 52, 60, 68, 76, 88, 92, 104 };
+        for (int i = 0; i < tiles.Length; i++)
+        {
+            Add<TutorialTile>(Box(Obj("TutorialTile" + i, null, null, 0, 0, tiles[i]), 4, 0.2f, 4)).number = i;
+        }
     }
 
     /// <summary>Randam's 25 by 38 map, with a Player1 player followed by its camera.</summary>

@@ -30,6 +30,8 @@ public class DragDropZone : MonoBehaviour {
 
     public void Equip(int id)
     {
+        //クリックしたスロットのアイテムを装備する
+        playerItemBox.Equip(ShortcutManager.ShortcutItem[id], ShortcutManager.ShortcutRandamItemStatus[id]);
     }
 
     //アイテムボックスのセット

@@ -25,6 +25,8 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
     }
 
+    public class CharacterController : Collider { }
+
     public class Collision
     {
         public GameObject gameObject;

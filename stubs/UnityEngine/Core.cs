@@ -76,6 +76,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>() where T : class => transform.SelfAndBelow().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
         public T AddComponent<T>() where T : Component, new()
         {
@@ -361,7 +362,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsNotSerialized) continue;
+                        if (f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
                         object value = f.GetValue(from);
                         if (value is Object o && map.TryGetValue(o, out Object inner)) value = inner;
                         else if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
