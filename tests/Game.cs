@@ -10,6 +10,15 @@ public static class Game
     /// <summary>A fresh game at Title, with repeatable randomness.</summary>
     public static void Start(int seed = 1)
     {
+        // The game's statics, as a new process has them.
+        EquipSelect.initialEquipment = null;
+        GameManager.difficult = GameManager.Difficult.easy;
+        GameManager.gameOverFlg = false;
+        GameManager.displayTutorialFlg = false;
+        GameManager.count = 0;
+        GameManager.Survival = false;
+        Player.RandomState.power = 0;
+        Player.RandomState.attackSpeed = 0;
         Scenes.Setup();
         UnityEngine.Random.InitState(seed);
         Shell.Start();
@@ -40,4 +49,9 @@ public static class Game
     public static string Text(string name) => Get<Text>(name).text;
     public static GameObject[] All(string name) => Host.SceneObjects().Where(g => g.activeInHierarchy && g.name == name).ToArray();
     public static PlayerItemBox Hand => Get<PlayerItemBox>("Player");
+    public static System.Collections.Generic.List<string> Played(string source = "Sound") => Get<AudioSource>(source).played;
+
+    /// <summary>A private field of a script, for the rules that the screen does not show.</summary>
+    public static T Field<T>(object script, string name) =>
+        (T)script.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(script);
 }
