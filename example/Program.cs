@@ -123,15 +123,24 @@ public static class Shell
     }
 
     /// <summary>
-    /// The active object of that name, or whose name goes on with its quality or bullets
-    /// ("カタナ" finds "カタナ +2"); NAME#2 is the second one, A/B the child B of A, inactive too.
+    /// The active objects of that name, or whose name goes on with its quality or bullets
+    /// ("カタナ" finds "カタナ +2"): what the player holds last, the others nearest to the player first.
     /// </summary>
+    static IEnumerable<GameObject> Named(string name)
+    {
+        GameObject player = GameObject.FindWithTag("Player");
+        return Host.SceneObjects()
+            .Where(g => g.activeInHierarchy && (g.name == name || g.name.StartsWith(name + " ") || g.name.StartsWith(name + "(")))
+            .OrderBy(g => g.transform.root.tag == "Player" && g.transform.root != g.transform ? 1 : 0)
+            .ThenBy(g => player == null ? 0 : (g.transform.position - player.transform.position).sqrMagnitude);
+    }
+
+    /// <summary>The first of Named(NAME); NAME#2 is the second one, A/B the child B of A, inactive too.</summary>
     public static GameObject Find(string spec)
     {
         string[] path = spec.Split('/');
         string[] first = path[0].Split('#');
-        int index = first.Length > 1 ? int.Parse(first[1]) - 1 : 0;
-        GameObject found = Host.SceneObjects().Where(g => g.activeInHierarchy && (g.name == first[0] || g.name.StartsWith(first[0] + " ") || g.name.StartsWith(first[0] + "("))).ElementAtOrDefault(index);
+        GameObject found = Named(first[0]).ElementAtOrDefault(first.Length > 1 ? int.Parse(first[1]) - 1 : 0);
         if (found == null) throw new ArgumentException("no active object named " + path[0]);
         foreach (string part in path.Skip(1))
         {
@@ -175,12 +184,12 @@ public static class Shell
         return s.ToString();
     }
 
-    /// <summary>Active objects (named name), with their positions; without a name, the scene's top objects.</summary>
+    /// <summary>Active objects (named name, in Find's order), with their positions; without a name, the scene's top objects.</summary>
     public static string List(string name)
     {
         var s = new StringWriter();
         IEnumerable<GameObject> all = Host.SceneObjects().Where(g => g.activeInHierarchy);
-        IEnumerable<GameObject> shown = name != null ? all.Where(g => g.name == name)
+        IEnumerable<GameObject> shown = name != null ? Named(name)
             : all.Where(g => (g.transform.parent == null || g.transform.parent.name == "MAP") && !tiles.Contains(Kind(g)));
         foreach (GameObject g in shown) s.WriteLine("  " + g.name + " " + g.transform.position);
         if (name == null)

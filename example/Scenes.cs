@@ -9,7 +9,7 @@ using UnityStandardAssets.Characters.FirstPerson;
 
 public static class Scenes
 {
-    static GameObject wall, wall2, wall3, trail, room, notObject, boundary, startRoom, goalDoor, door, grate, key,
+    public static GameObject wall, wall2, wall3, trail, room, notObject, boundary, startRoom, goalDoor, door, grate, key,
         needleTrap, poisonTrap, itemBox, stairs, cure, bullet, player1, plainEnemy;
     static GameObject[] items, enemies;
     static Sprite[] itemSprites, stateSprites;

@@ -30,8 +30,8 @@ public class DragDropZone : MonoBehaviour {
 
     public void Equip(int id)
     {
-        //クリックしたスロットのアイテムを装備する
-        playerItemBox.Equip(ShortcutManager.ShortcutItem[id], ShortcutManager.ShortcutRandamItemStatus[id]);
+        //クリックしたスロットを選び、そのアイテムを装備する
+        GameObject.FindWithTag("Shortcut").GetComponent<ShortcutManager>().selectShortcut(id);
     }
 
     //アイテムボックスのセット

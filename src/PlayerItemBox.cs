@@ -26,7 +26,6 @@ public class PlayerItemBox : MonoBehaviour {
         shortcutManager =  GameObject.FindWithTag("Shortcut").gameObject.GetComponent<ShortcutManager>();
         specialAbility = gameObject.GetComponent<SpecialAbility>();
         shortcutManager.setPlayerItemBox(gameObject.GetComponent<PlayerItemBox>());
-        GameObject.Find("DropZone").GetComponent<DragDropZone>().setPlayerItemBox(gameObject.GetComponent<PlayerItemBox>());
         shot = gameObject.GetComponent<Shot>();
         // Slots are found by child name "1" to "6", each holding "Box1" to "Box6"; the layout must
         // match.

@@ -61,12 +61,18 @@ public class ShortcutManager : MonoBehaviour {
     {
         if (scroll > 0)
         {
-            selectNum = (selectNum + 1) % ShortcutItem.Length;
+            selectShortcut((selectNum + 1) % ShortcutItem.Length);
         }
         else
         {
-            selectNum = (selectNum + ShortcutItem.Length - 1) % ShortcutItem.Length;
+            selectShortcut((selectNum + ShortcutItem.Length - 1) % ShortcutItem.Length);
         }
+    }
+
+    //スロットを選び、そのアイテムに持ち替える
+    public void selectShortcut(int num)
+    {
+        selectNum = num;
         playerItemBox.DeleteWeapon();
         EquipSelected();
     }

@@ -51,6 +51,9 @@ public static class Game
     public static PlayerItemBox Hand => Get<PlayerItemBox>("Player");
     public static System.Collections.Generic.List<string> Played(string source = "Sound") => Get<AudioSource>(source).played;
 
+    public static void SetField(object script, string name, object value) =>
+        script.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(script, value);
+
     /// <summary>A private field of a script, for the rules that the screen does not show.</summary>
     public static T Field<T>(object script, string name) =>
         (T)script.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(script);
