@@ -11,7 +11,7 @@ public static class Scenes
 {
     public static GameObject wall, wall2, wall3, trail, room, notObject, boundary, startRoom, goalDoor, door, grate, key,
         needleTrap, poisonTrap, itemBox, stairs, cure, bullet, player1, plainEnemy;
-    static GameObject[] items, enemies;
+    public static GameObject[] items, enemies;
     static Sprite[] itemSprites, stateSprites;
     static Material itemMaterial = new Material("ItemMaterial");
 
@@ -173,6 +173,7 @@ public static class Scenes
         script.audioclips = new[] { new AudioClip("うめき声1"), new AudioClip("うめき声2") };
         script.bodyParts = new[] { Obj("Head", enemy, null, 0, 1.5f, 0), Obj("Body", enemy, null, 0, 1, 0), Obj("Legs", enemy, null, 0, 0.5f, 0) };
         GameObject attack = Box(Obj("Attack", enemy, "Attack", 0, 1, 1));
+        attack.SetActive(false);
         GameObject muzzle = Obj("muzzle", enemy, null, 0, 1.5f, 1);
         GameObject spawn = Obj("Spawn", enemy, null, 0, 1, 1);
         GameObject shot = Box(Obj("弾", null, "EnemyBullet"), 0.2f, 0.2f, 0.2f);
