@@ -253,12 +253,12 @@ public class DamageTests
     public void TrapsTakeFiveBulletsTheirMonstersVariationAndPoisonSpeedsTheGauge()
     {
         Player player = Tutorial();
-        GameObject needle = Scenes.Place(Scenes.needleTrap, 0, 0, 4);
+        Scenes.Place(Scenes.needleTrap, 0, 0, 4);
         Game.Do("wait 0.0167", "enter 針トラップ Player", "enter Player 針トラップ/Vanish/Armature/Bone");
         Assert.Equal(95, Player.RandomState.life);
 
         Game.Do("wait 3.1");
-        var bullet = (GameObject)Object.Instantiate(Scenes.enemies[3].GetComponent<AI5>().bullet, Vector3.zero, Quaternion.identity);
+        Object.Instantiate(Scenes.enemies[3].GetComponent<AI5>().bullet, Vector3.zero, Quaternion.identity);
         Game.Do("wait 0.0167", "enter Player 弾(Clone)");
         Assert.Equal(85, Player.RandomState.life);
 

@@ -33,7 +33,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+    public enum RigidbodyConstraints { FreezeAll = 126 }
 
     /// <summary>Nothing moves by itself: AddForce only adds to velocity.</summary>
     public class Rigidbody : Component
@@ -96,7 +96,6 @@ namespace UnityEngine
     /// <summary>Plays nothing; records the clips it was asked to play.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         [NonSerialized] public readonly List<string> played = new List<string>();
         public void PlayOneShot(AudioClip clip) { played.Add(clip?.name); }
     }
@@ -129,7 +128,6 @@ namespace UnityEngine
         [NonSerialized] readonly HashSet<string> keywords = new HashSet<string>();
         public Material(string name) { this.name = name; }
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : new Color(0, 0, 0, 0);
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
     }
 
@@ -188,7 +186,7 @@ namespace UnityEngine
         public static int width = 1920, height = 1080;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -202,7 +200,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None = 0, Escape = 27, P = 112 }
+    public enum KeyCode { Escape = 27, P = 112 }
 
     /// <summary>What the host set for this frame; Down and Up hold for one frame.</summary>
     public static class Input
