@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-
 /// <summary>
 /// Builds one 20x20 level in Start. Areas are split recursively and one walled room is placed per
 /// area. The level is rebuilt until the layout passes the checks, and only then is it instantiated.

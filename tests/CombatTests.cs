@@ -160,14 +160,15 @@ public class CombatTests
         Assert.Equal(2, Game.All("弾(Clone)").Length);
     }
 
-    [Fact]
-    public void AI4EitherChasesOrShoots()
+    [Theory]
+    [InlineData(1, 1)]
+    [InlineData(3, 2)]
+    public void AI4EitherChasesOrShoots(int seed, int pattern)
     {
         Tutorial();
         GameObject gunner = Spawn(1);
-        Game.Do("enter ゾンビ(銃) Stalker", "wait 0.2");
-        int pattern = gunner.GetComponent<AI4>().pattern;
-        Assert.InRange(pattern, 1, 2);
+        Game.Do("seed " + seed, "enter ゾンビ(銃) Stalker", "wait 0.2");
+        Assert.Equal(pattern, gunner.GetComponent<AI4>().pattern);
         Vector3 start = gunner.transform.position;
         Game.Do("wait 1.5");
         if (pattern == 1)

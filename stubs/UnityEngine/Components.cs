@@ -289,12 +289,11 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    /// <summary>value stays within [minValue, maxValue].</summary>
+    /// <summary>value stays within [0, maxValue].</summary>
     public class Slider : Behaviour
     {
-        float min, max = 1, current;
-        public float minValue { get => min; set { min = value; this.value = current; } }
+        float max = 1, current;
         public float maxValue { get => max; set { max = value; this.value = current; } }
-        public float value { get => current; set => current = Math.Clamp(value, min, Math.Max(min, max)); }
+        public float value { get => current; set => current = Math.Clamp(value, 0, Math.Max(0, max)); }
     }
 }

@@ -56,7 +56,6 @@ namespace UnityEngine
             Attach(transform);
             Engine.objects.Add(this);
         }
-        public GameObject() : this("New Game Object") { }
 
         public GameObject gameObject => this;
         public bool activeSelf => selfActive;
@@ -145,7 +144,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent
         {
@@ -165,16 +163,13 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
         public Vector3 position
         {
-            get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * Vector3.Scale(parentTransform.lossyScale, localPosition);
+            get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition;
             set
             {
                 if (parentTransform == null) { localPosition = value; return; }
-                Vector3 s = parentTransform.lossyScale;
-                Vector3 v = Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position);
-                localPosition = new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
+                localPosition = Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position);
             }
         }
         public Quaternion rotation
@@ -187,7 +182,7 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
-        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
+        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation);
 
         public Transform Find(string name)
         {
@@ -391,7 +386,6 @@ namespace UnityEngine
             parent?.children.Add(go.transform);
             go.transform.localPosition = from.transform.localPosition;
             go.transform.localRotation = from.transform.localRotation;
-            go.transform.localScale = from.transform.localScale;
             foreach (Component c in from.components)
             {
                 if (c is Transform) continue;

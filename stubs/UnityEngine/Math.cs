@@ -162,7 +162,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
     }
@@ -171,9 +170,9 @@ namespace UnityEngine
     {
         float[] m; // row-major, 16 values
 
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q)
         {
-            Vector3 c0 = q * Vector3.right * s.x, c1 = q * Vector3.up * s.y, c2 = q * Vector3.forward * s.z;
+            Vector3 c0 = q * Vector3.right, c1 = q * Vector3.up, c2 = q * Vector3.forward;
             return new Matrix4x4 { m = new[] { c0.x, c1.x, c2.x, pos.x, c0.y, c1.y, c2.y, pos.y, c0.z, c1.z, c2.z, pos.z, 0, 0, 0, 1f } };
         }
 
