@@ -325,7 +325,7 @@ public static class Scenes
         Add<GetItem>(eye);
         GameObject arm = Obj("RightArm", eye, null, x + 0.4f, 2, z + 0.5f);
         Add<Animator>(arm);
-        itemBox.WeponEquipPoint = Obj("WeaponPoint", arm);
+        itemBox.WeponEquipPoint = Obj("WeaponPoint", arm, null, x + 0.4f, 2, z + 0.5f);
         itemBox.TorchEquipPoint = Obj("TorchPoint", eye, null, x - 0.4f, 2, z + 0.5f);
         Box(Obj("Stalker", player, "Stalker", x, 1.5f, z), 20, 4, 20);
         Box(Obj("EnemyShoot", player, "EnemyShoot", x, 1.5f, z), 16, 4, 16);

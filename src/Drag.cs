@@ -68,6 +68,9 @@ public class Drag : MonoBehaviour {
         this.gameObject.GetComponent<Image>().sprite = defSprite;
         int i = int.Parse(transform.name.Substring(3, 1));
         i--;
+        //落としたスロットを選び、そのアイテムを捨てる
+        GameObject.Find("DropZone").gameObject.GetComponent<DragDropZone>().Equip(i);
+        GameObject.FindWithTag("Player").GetComponent<PlayerItemBox>().DropItem();
     }
 
     /// <summary>

@@ -594,7 +594,7 @@ public class RandamBeta : MonoBehaviour {
 				break;
 			}
 		}
-		for (int i = 0; i < max && num < 5; i+=2) {
+		for (int i = 0; i < max; i+=2) {
 			int j = g_Space2Vec [i].room.baseY + Random.Range (1, g_Space2Vec [i].room.height - 1);
 			int k = g_Space2Vec [i].room.baseX + Random.Range (1, g_Space2Vec [i].room.width - 1);
 			int ran = Random.RandomRange (0, weapon.Length);
@@ -607,7 +607,7 @@ public class RandamBeta : MonoBehaviour {
 				break;
 			}
 		}
-		for (int i = 0; i < max && num < 5; i+=2) {
+		for (int i = 0; i < max; i+=2) {
 			// Props use an inset of 2 from each side; a room 4 cells wide gives Random.Range(2,
 			// 2), which returns 2.
 			int j = g_Space2Vec [i].room.baseY + Random.Range (2, g_Space2Vec [i].room.height - 2);
@@ -615,7 +615,6 @@ public class RandamBeta : MonoBehaviour {
 			obj = (GameObject)Instantiate (objects[0] , new Vector3 (j * 4, 0, k * 4)+MakePoint, Quaternion.identity);
 			obj.transform.Rotate (new Vector3 (0, Random.RandomRange (0, 360), 0));
 			obj.name = objects[0].name;
-			obj.transform.parent = Map.transform;
 			num++;
 			if (num == 5) {
 				break;

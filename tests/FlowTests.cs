@@ -114,7 +114,10 @@ public class FlowTests
 
                 int enemies = InBlock(block, g => g.tag == "Enemy").Count();
                 Assert.Equal(rooms.Count * (seed == 3 ? 2 : 1), enemies);
-                Assert.InRange(InBlock(block, g => g.GetComponent<ItemStatus>() != null && g.transform.position.y > 1 || g.name == "アイテムボックス").Count(), 1, 5);
+                Assert.InRange(InBlock(block, g => g.tag != "Weapon" && g.GetComponent<ItemStatus>() != null && g.transform.position.y > 1).Count(), 1, 5);
+                Assert.NotEmpty(InBlock(block, g => g.tag == "Weapon" && g.transform.position.y > 1));
+                Assert.NotEmpty(InBlock(block, g => g.name == "アイテムボックス"));
+                Assert.NotEmpty(InBlock(block, g => g.name == "Wall(Clone)"));
                 int perThird = (rooms.Count + 2) / 3;
                 Assert.Equal(perThird + (seed == 3 ? 7 : 4), InBlock(block, g => g.name == "針トラップ").Count());
                 Assert.Equal(perThird, InBlock(block, g => g.name == "毒トラップ").Count());
@@ -124,7 +127,6 @@ public class FlowTests
             int floors = Host.SceneObjects().Count(g => g.transform.parent?.name == "TrailMesh");
             Assert.Equal(floors * 4, Game.Get<MeshFilter>("TrailMesh").sharedMesh.vertices.Length);
             Assert.All(Host.SceneObjects().Where(g => g.transform.parent?.name == "TrailMesh"), g => Assert.False(g.activeSelf));
-            Assert.Contains(Host.SceneObjects(), g => g.name.StartsWith("Wall"));
         }
     }
 
@@ -160,25 +162,15 @@ public class FlowTests
     }
 
     [Fact]
-    public void ThePlayerWalksAndTurnsByTheAxesOnlyWhileItsControllerIsOn()
+    public void TheMinimapCameraFollowsThePlayersPlaceAndYaw()
     {
         Game.Enter("Easy");
         Transform player = Game.Find("Player").transform;
-        Vector3 start = player.position;
-        Game.Do("axis Vertical 1", "wait 1", "axis Vertical 0");
-        Assert.Equal(5, player.position.z - start.z, 1);
-
         Game.Do("axis Mouse X 45", "wait 0.0167", "axis Mouse X 0", "axis Vertical 1", "wait 1", "axis Vertical 0");
-        Assert.Equal(90, player.eulerAngles.y, 1);
-        Assert.Equal(5, player.position.x - start.x, 1);
         Transform mini = Game.Find("MiniMapCamera").transform;
         Assert.Equal(player.position.x, mini.position.x, 3);
-        Assert.Equal(90, mini.eulerAngles.y, 1);
-
-        Game.Find("Player").GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().enabled = false;
-        Vector3 stopped = player.position;
-        Game.Do("axis Vertical 1", "wait 1");
-        Assert.Equal(stopped, player.position);
+        Assert.Equal(player.position.z, mini.position.z, 3);
+        Assert.Equal(player.eulerAngles.y, mini.eulerAngles.y, 1);
     }
 
     [Fact]

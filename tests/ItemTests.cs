@@ -13,14 +13,14 @@ public class ItemTests
     public void PickingUpFillsTheFirstEmptySlotUntilAllSixAreFull()
     {
         Game.Enter("Normal");
-        Drop("カタナ");
+        GameObject katana = Drop("カタナ");
         Game.Do("wait 0.1", "enter FirstPersonCharacter カタナ");
         Assert.StartsWith("左クリック : カタナ", Game.Text("TouchText"));
         Assert.EndsWith("を拾う", Game.Text("TouchText"));
         Game.Do("click Fire1");
         Assert.Equal(new[] { 7, 2, 1, 11, 3, 0 }, ShortcutManager.ShortcutItem);
         Assert.Equal("カタナ", Game.Get<Image>("Box5").sprite.name);
-        Assert.Empty(Game.All("カタナ").Where(g => g.transform.root.tag != "Player"));
+        Assert.True(katana == null);
         Assert.Equal("", Game.Text("TouchText"));
 
         Game.Do("wait 0.5");
@@ -28,7 +28,7 @@ public class ItemTests
         Drop("血清");
         Game.Do("wait 0.1", "enter FirstPersonCharacter 回復薬", "click Fire1", "wait 0.5", "enter FirstPersonCharacter 血清", "click Fire1");
         Assert.Equal("アイテムがいっぱいです", Game.Text("TouchText"));
-        Assert.NotNull(Game.Find("血清"));
+        Assert.Single(Game.All("血清"));
         Game.Do("exit FirstPersonCharacter 血清");
         Assert.Equal("", Game.Text("TouchText"));
     }
@@ -191,18 +191,29 @@ public class ItemTests
 
         Game.Do("send Box4 downUI", "send Box4 dragBegin", "send DropZone dropUI");
         Assert.Null(Game.Get<Image>("Box4").sprite);
+        Assert.Equal(new[] { 7, 4, 2, 0, 1, 11 }, ShortcutManager.ShortcutItem);
+        Assert.True(Game.Hand.GetEquipWeapon() == null);
+        Assert.Equal("", Game.Text("ItemText"));
+        Assert.Equal(2.5f, (Game.Find("回復薬").transform.position - Game.Find("Player").transform.position).magnitude, 2);
+    }
+
+    [Fact]
+    public void TheWeaponInHandIsHeldAtTheArm()
+    {
+        Game.Enter("Easy");
+        Game.Do("axis Vertical 1", "wait 1", "axis Vertical 0");
+        Assert.Equal(Game.Find("RightArm").transform.position, Game.Hand.GetEquipWeapon().transform.position);
     }
 }
 
 public class GimmickTests
 {
     [Fact]
-    public void DoorsLeversAndItemBoxesOpenOnAClickButNotWhileMoving()
+    public void DoorsAndLeversOpenOnAClickButNotWhileMoving()
     {
         Game.Start();
         Game.Do("load Tutorial");
         Scenes.Place(Scenes.grate, 4, 0, 64);
-        Scenes.Place(Scenes.itemBox, -4, 0, 64);
         Game.Do("wait 1.2", "enter FirstPersonCharacter ドア/ドアノブ");
         Assert.Equal("左クリック : ドアを開く", Game.Text("TouchText"));
         Game.Do("click Fire1", "click Fire1");
@@ -221,12 +232,20 @@ public class GimmickTests
         Assert.True(Game.Get<Animator>("鉄格子&レバー/レバー1").GetBool("Change"));
         Assert.True(Game.Get<Animator>("鉄格子&レバー/レバー2").GetBool("Change"));
         Assert.Contains("SE_OPENING", Game.Played("Sound2"));
+    }
 
-        Game.Do("exit FirstPersonCharacter 鉄格子&レバー/レバー2", "enter FirstPersonCharacter アイテムボックス");
+    [Fact]
+    public void AGeneratedItemBoxOpensStaysOpenAndGivesUpItsItem()
+    {
+        Game.Enter("Hard");
+        Game.Do("enter FirstPersonCharacter アイテムボックス");
         Assert.Equal("左クリック : アイテムボックスを開く", Game.Text("TouchText"));
-        Assert.Equal(new Vector3(-2.75f, 0.5f, 64), Game.Find("カタナ#2").transform.position);
-        Game.Do("click Fire1");
-        Assert.False(Game.Get<BoxCollider>("アイテムボックス").enabled);
+        Vector3 box = Game.Find("アイテムボックス").transform.position;
+        Assert.Equal(box + new Vector3(1.25f, 0.5f, 0), Game.Find("カタナ").transform.position);
+        Game.Do("wait 1", "click Fire1");
         Assert.True(Game.Get<Animator>("アイテムボックス").GetBool("Change"));
+        Assert.False(Game.Get<BoxCollider>("アイテムボックス").enabled);
+        Game.Do("exit FirstPersonCharacter カタナ", "enter FirstPersonCharacter カタナ", "click Fire1");
+        Assert.Equal(new[] { 7, 11, 3, 0, 0, 0 }, ShortcutManager.ShortcutItem);
     }
 }
