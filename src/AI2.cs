@@ -112,11 +112,11 @@ public class AI2 : MonoBehaviour {
 		// shoot to set it again.
 		if (shoottime >= 2.0f)       //カウント数が2以上なら
 		{
+			gun = true;
 			Shoot();
 			shootflg = false;
 			shoot = true;				
 			shoottime = 0.0f;
-			gun = true;
 		}
 
 		if (delete == true)	//合体したあと

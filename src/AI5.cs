@@ -100,7 +100,7 @@ public class AI5 : MonoBehaviour
 
        
         // Patterns 1–4 only change speed, and speed keeps its value after pattern returns to 0.
-        // The timer branch closes this chain, so shoottime only advances while pattern is 0.
+        // The shot timer below runs whatever the pattern.
         if (pattern == 1)
         {
           
@@ -120,7 +120,7 @@ public class AI5 : MonoBehaviour
         {
             speed = 91;
         }
-        else if (shootflg)
+        if (shootflg)
         {
             shoottime += Time.deltaTime;
             shoot = false;

@@ -170,7 +170,7 @@ public class Enemy : MonoBehaviour {
 		if (col.gameObject.tag == "Bullet" && !deathFlg) {
             BulletDamage(col);
 		}
-        if (col.gameObject.tag == "Player"  && !flg && col.gameObject.GetComponent<Player>().isAnimation())
+        if (col.gameObject.tag == "Player"  && !flg && !deathFlg && col.gameObject.GetComponent<Player>().isAnimation())
         {
 			Debug.Log(col.gameObject.GetComponent<PlayerItemBox> ().GetEquipWeapon() + "lllllllllllllllllllllll");
 			OnDamage(col.gameObject.GetComponent<PlayerItemBox> ().GetEquipWeapon());

@@ -56,7 +56,12 @@ public class GetItem : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // touchItem can be destroyed by other code while touchFlg is still true.
+        // touchItem can be destroyed by other code while touchFlg is still true, so the flag goes
+        // with it.
+        if (touchItem == null)
+        {
+            touchFlg = false;
+        }
         if (Input.GetButtonDown("Fire1") && touchFlg == true)
         {
             //ギミックでない場合はアイテム取得

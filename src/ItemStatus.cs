@@ -130,6 +130,9 @@ public class ItemStatus : MonoBehaviour {
     /// </summary>
     public int GetDamage()
     {
+        // A torch gets no random state, so it deals its table damage alone.
+        if (randItemState == null)
+            return damage;
         if (heavyAttackFlg)
         {
             return (int)((damage+randItemState.damage) *1.5f);

@@ -293,7 +293,11 @@ public class Player: MonoBehaviour
             animator.SetBool(animatorParameterName, false);
             animFlg = false;
             //武器のコライダーのサイズを戻す
-            playerItemBox.GetEquipWeapon().transform.GetChild(0).GetComponent<BoxCollider>().size = weaponCollider;
+            // Only a light swing widened the collider and saved its size.
+            if (animatorParameterName.StartsWith("AttackS"))
+            {
+                playerItemBox.GetEquipWeapon().transform.GetChild(0).GetComponent<BoxCollider>().size = weaponCollider;
+            }
             //武器のコライダーを無効に
             playerItemBox.ChangeCollider(false);
 

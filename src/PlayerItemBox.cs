@@ -252,6 +252,7 @@ public class PlayerItemBox : MonoBehaviour {
     {
         Destroy(EquipWepon);
         EquipID = 0;
+        shot.enabled = false;
     }
 
     public void DropTorch(int id)

@@ -369,9 +369,9 @@ public class RandamAlpha : MonoBehaviour
 			if (g_map[0, i] == (int)MapID1.MAP_BOUNDARY)
 			{
 			
-				obj = Instantiate(StartRoom, new Vector3(-2, 0, i * 5),Quaternion.identity)as GameObject;
+				obj = Instantiate(StartRoom, new Vector3(-2, 0, i * 4),Quaternion.identity)as GameObject;
 				obj.transform.parent = Map.transform;
-				obj = Instantiate(Player, new Vector3(-10, 0 + 1, i * 5),Quaternion.Euler(0,90,0))as GameObject;
+				obj = Instantiate(Player, new Vector3(-10, 0 + 1, i * 4),Quaternion.Euler(0,90,0))as GameObject;
 				obj.transform.parent = Map.transform;
 				g_map[0, i] = 5;
 				break;
@@ -459,7 +459,7 @@ public class RandamAlpha : MonoBehaviour
 
 		// itemの配置
 		int tmp = g_Space1Vec.Count;
-		// object_ is shared with the weapon loop below and is not reset between them.
+		// object_ counts up to 5 items here, then again from 0 up to 5 weapons below.
 		for (int i = 0; i < tmp; i += 2){
 			
 			int baseY = g_Space1Vec[i].room.baseY + UnityEngine.Random.Range(1, (g_Space1Vec[i].room.height - 1));
@@ -479,6 +479,7 @@ public class RandamAlpha : MonoBehaviour
 		}
 		
 		// weaponの配置
+		object_ = 0;
 		for (int i = 0; i < tmp; i += 2){
 			
 			int baseY = g_Space1Vec[i].room.baseY + UnityEngine.Random.Range(1, (g_Space1Vec[i].room.height - 1));

@@ -197,8 +197,8 @@ public class RandamBeta : MonoBehaviour {
 				}
 			}
 			// Both requested sides must have produced a hit; with start and exit on the same side
-			// one hit is never enough, so that pairing keeps rebuilding.
-			if (regeneratecount < 2) {
+			// that side's one hit is enough.
+			if (regeneratecount < (start == exit ? 1 : 2)) {
 				Judgment = true;
 			}
 

@@ -64,6 +64,8 @@ public class CombatTests
         Assert.Equal("Base Layer.AttackL1", Host.State(Game.Get<Animator>("RightArm")));
         Game.Do("enter ゾンビ Player", "release Fire1");
         Assert.Equal(75 - ((int)(light * 1.5f) + 10), Life(enemy));
+        Game.Do("wait 0.5");
+        Assert.Equal(0.2f, knife.transform.GetChild(0).GetComponent<BoxCollider>().size.x, 3);
     }
 
     [Fact]
@@ -75,6 +77,9 @@ public class CombatTests
         Game.Do("enter ゾンビ Bullet(Clone)");
         Assert.Equal(75 - damage, Life(enemy));
         Assert.Contains("SE0", Game.Played("Sound2"));
+        Assert.True(Game.Get<Shot>("Player").enabled);
+        Game.Do("wait 1", "send Box1 clickUI");
+        Assert.False(Game.Get<Shot>("Player").enabled);
     }
 
     [Fact]
@@ -88,7 +93,9 @@ public class CombatTests
         Assert.False(enemy.GetComponent<Animator>().enabled);
         Assert.All(enemy.bodyParts, p => Assert.NotNull(p.GetComponent<Rigidbody>()));
         Assert.Equal(items + 1, Host.SceneObjects().Count(g => g.GetComponent<ItemStatus>() != null));
-        Game.Do("wait 2");
+        Game.Do("wait 0.6", "exit ゾンビ Player", "enter ゾンビ Player");
+        Assert.Equal(items + 1, Host.SceneObjects().Count(g => g.GetComponent<ItemStatus>() != null));
+        Game.Do("wait 1.4");
         Assert.True(enemy == null);
     }
 
@@ -147,14 +154,14 @@ public class CombatTests
     }
 
     [Fact]
-    public void AI2FacesThePlayerInItsZoneAndShootsEveryTwoSecondsFromItsSecondCount()
+    public void AI2FacesThePlayerInItsZoneAndShootsEveryTwoSeconds()
     {
         Tutorial();
         GameObject wizard = Spawn(2);
-        Game.Do("enter ウィザード EnemyShoot", "wait 2.1");
+        Game.Do("enter ウィザード EnemyShoot", "wait 1.9");
         Assert.Equal(180, wizard.transform.eulerAngles.y, 1);
         Assert.Empty(Game.All("弾(Clone)"));
-        Game.Do("wait 2.1");
+        Game.Do("wait 0.2");
         Assert.Single(Game.All("弾(Clone)"));
         Game.Do("wait 2");
         Assert.Equal(2, Game.All("弾(Clone)").Length);
@@ -188,6 +195,8 @@ public class CombatTests
     {
         Tutorial();
         GameObject ghost = Spawn(3);
+        Game.Do("wait 1");
+        Assert.NotEqual(0, ghost.GetComponent<AI5>().pattern);
         Game.Do("enter ゴースト Stalker", "wait 1.4");
         Assert.Single(Game.All("弾(Clone)"));
         Game.Do("enter ゴースト AttackArea");
@@ -202,7 +211,7 @@ public class CombatTests
     {
         Tutorial();
         Spawn(2);
-        Game.Do("enter ウィザード EnemyShoot", "wait 4.1", "exit ウィザード EnemyShoot");
+        Game.Do("enter ウィザード EnemyShoot", "wait 2.1", "exit ウィザード EnemyShoot");
         GameObject shot = Game.All("弾(Clone)").Single();
         Assert.Equal(3, shot.GetComponent<EnemyBullet>().id);
         Game.Do("enter Player 弾(Clone)");

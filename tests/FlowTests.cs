@@ -128,6 +128,13 @@ public class FlowTests
             Assert.Equal(floors * 4, Game.Get<MeshFilter>("TrailMesh").sharedMesh.vertices.Length);
             Assert.All(Host.SceneObjects().Where(g => g.transform.parent?.name == "TrailMesh"), g => Assert.False(g.activeSelf));
         }
+
+        // Start and exit on one side: that side's opening is enough.
+        var copy = (GameObject)Object.Instantiate(Game.Find("Block_easy"), Vector3.zero, Quaternion.identity);
+        RandamBeta oneSide = copy.GetComponent<RandamBeta>();
+        oneSide.start = oneSide.exit = StartExitDirection.UP;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Game.Do("wait 0.0167")).Wait(10000));
+        Assert.Contains(Enumerable.Range(0, 16), j => Game.Field<int[,]>(oneSide, "g_map")[0, j] == 5);
     }
 
     [Fact]
@@ -153,8 +160,12 @@ public class FlowTests
         Assert.NotEmpty(Game.All("ドア(Clone)"));
         Assert.NotEmpty(Game.All("Enemy(Clone)"));
 
-        Game.Do("load demo");
+        Game.Do("seed 1", "load demo");
         Assert.Single(Game.All("Player(Clone)"));
+        var map = Game.Field<int[,]>(Game.Get<RandamAlpha>("RandamAlpha"), "g_map");
+        int opening = Enumerable.Range(0, 20).First(j => map[0, j] == 5 || map[19, j] == 5);
+        Assert.Equal(opening * 4, Game.All("StartRoom(Clone)").Single().transform.position.z);
+        Assert.Equal(5, Host.SceneObjects().Count(g => g.tag == "Weapon" && g.transform.parent?.name == "MAP"));
         Assert.InRange(Game.All("ゾンビ").Length, 1, 8);
         Assert.True(Host.SceneObjects().Count(g => g.GetComponent<ItemStatus>() != null && g.transform.root.tag != "Player") >= 2);
         Assert.NotEmpty(Game.All("Wall(Clone)"));

@@ -77,8 +77,9 @@ public class ItemTests
     public void TorchesAreDroppedByNameThrownWithFire1AndReplacedFromAnotherSlot()
     {
         Game.Enter("Easy");
-        Drop("たいまつ");
+        GameObject torch = Drop("たいまつ");
         Game.Do("wait 0.1", "send Box3 clickUI", "click Fire1", "wait 1.5");
+        Assert.Equal(0, torch.GetComponent<ItemStatus>().GetDamage());
         Game.Do("enter FirstPersonCharacter たいまつ", "click Fire1", "wait 0.5");
         Assert.Equal(11, ShortcutManager.ShortcutItem[2]);
         Assert.Equal("たいまつ", Game.Text("ItemText"));
