@@ -133,7 +133,9 @@ public class FlowTests
         var copy = (GameObject)Object.Instantiate(Game.Find("Block_easy"), Vector3.zero, Quaternion.identity);
         RandamBeta oneSide = copy.GetComponent<RandamBeta>();
         oneSide.start = oneSide.exit = StartExitDirection.UP;
-        Assert.True(System.Threading.Tasks.Task.Run(() => Game.Do("wait 0.0167")).Wait(10000));
+        var build = new System.Threading.Thread(() => Game.Do("wait 0.0167")) { IsBackground = true };
+        build.Start();
+        Assert.True(build.Join(10000));
         Assert.Contains(Enumerable.Range(0, 16), j => Game.Field<int[,]>(oneSide, "g_map")[0, j] == 5);
     }
 
