@@ -55,7 +55,7 @@ public class AI2 : MonoBehaviour {
 
 		delete = false;
 		deletetime = 0.0f;
-		rb = GetComponent<Rigidbody>() as Rigidbody;
+		rb = GetComponent<Rigidbody>();
 		runtime = 0.0f;
 		move = false;
 		// 361 is reset after each wander cycle and replaced by roate() before it is used.

@@ -47,7 +47,6 @@ public class Enemy : MonoBehaviour {
 		var = 0;
 		player = GameObject.FindGameObjectWithTag("Player").transform;
 		run = false;
-		Vector3 targetpos = player.position;
 
 		rb = GetComponent<Rigidbody>();
 
@@ -201,10 +200,10 @@ public class Enemy : MonoBehaviour {
 			rand = 0;
 			break;
 		case GameManager.Difficult.normal:
-			rand = (int)(UnityEngine.Random.RandomRange(0,4));
+			rand = UnityEngine.Random.RandomRange(0,4);
 			break;
 		case GameManager.Difficult.hard:
-			rand = (int)(UnityEngine.Random.RandomRange(0,7));
+			rand = UnityEngine.Random.RandomRange(0,7);
 			break;
 		default:
 			rand = 0;

@@ -169,12 +169,10 @@ public class GetItem : MonoBehaviour {
 
             else if (touchItem.transform.root.name == "階段")
             {
-                string str = touchItem.name;
                 touchText.text = "左クリック : 下に降りる";
             }
             else if (touchItem.transform.root.name == "特効薬")
             {
-                string str = touchItem.name ;
                 touchText.text = "左クリック : " + touchItem.name + "を手に入れる";
             }
         }
@@ -214,12 +212,10 @@ public class GetItem : MonoBehaviour {
 
             else if (touchItem.transform.root.name == "階段")
             {
-                string str = touchItem.name;
                 touchText.text = "左クリック : 下に降りる";
             }
             else if (touchItem.transform.root.name == "特効薬")
             {
-                string str = touchItem.name;
                 touchText.text = "左クリック : " + touchItem.name + "を手に入れる";
             }
         }

@@ -14,8 +14,6 @@ public class Grate : MonoBehaviour {
         {
             lever[i] = gameObject.transform.FindChild("レバー" + (i + 1) + "").gameObject;
         }
-        string str = "レバー1";
-        str = str.Remove(3, 1);
 	}
 	
 	// Update is called once per frame

@@ -157,12 +157,12 @@ public class ItemStatus : MonoBehaviour {
     public int GetHeal()
     {
         if (id == 1) return 0;
-        return heal + (int)randItemState.heal;
+        return heal + randItemState.heal;
     }
 
     public int GetZombieHeal()
     {
-        return zombieHeal + (int)randItemState.heal;
+        return zombieHeal + randItemState.heal;
     }
 
     public void ChangeFlg(bool flg)

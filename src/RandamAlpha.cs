@@ -298,7 +298,7 @@ public class RandamAlpha : MonoBehaviour
 			{
 				// The row is in room.baseY+1 .. room.baseY+height-2, which keeps the door off the
 				// room corners.
-				dy = g_Space1Vec[i].room.baseY + (UnityEngine.Random.Range(Mathf.Abs(1),(g_Space1Vec[i].room.height - 2) + 1));
+				dy = g_Space1Vec[i].room.baseY + (UnityEngine.Random.Range(1,(g_Space1Vec[i].room.height - 2) + 1));
 			
 				for (int j = g_Space1Vec[i].room.baseX; j >= g_Space1Vec[i].baseX - 1;j--)
 				{										
@@ -313,7 +313,7 @@ public class RandamAlpha : MonoBehaviour
 			{
 				
 				dx = g_Space1Vec[i].room.baseX + g_Space1Vec[i].room.width - 1;
-				dy = g_Space1Vec[i].room.baseY + ((UnityEngine.Random.Range(Mathf.Abs(1),(g_Space1Vec[i].room.height - 2) + 1)));
+				dy = g_Space1Vec[i].room.baseY + ((UnityEngine.Random.Range(1,(g_Space1Vec[i].room.height - 2) + 1)));
 
 				// The loop ends at baseX+width, which is the boundary column beyond this area.
 				for (int j = dx; j <= g_Space1Vec[i].baseX + g_Space1Vec[i].width; j++)
@@ -328,7 +328,7 @@ public class RandamAlpha : MonoBehaviour
 			if (g_Space1Vec[i].baseY > 0)
 			{
 
-				dx = g_Space1Vec[i].room.baseX + ((UnityEngine.Random.Range(Mathf.Abs(1),(g_Space1Vec[i].room.width - 2) + 1)));
+				dx = g_Space1Vec[i].room.baseX + ((UnityEngine.Random.Range(1,(g_Space1Vec[i].room.width - 2) + 1)));
 			
 				for (int j = g_Space1Vec[i].room.baseY; j >= g_Space1Vec[i].baseY - 1; j--)
 				{
@@ -341,7 +341,7 @@ public class RandamAlpha : MonoBehaviour
 
 			if (g_Space1Vec[i].baseY + g_Space1Vec[i].height < 20)
 			{
-				dx = g_Space1Vec[i].room.baseX + ((UnityEngine.Random.Range(Mathf.Abs(1),(g_Space1Vec[i].room.width - 2) + 1)));
+				dx = g_Space1Vec[i].room.baseX + ((UnityEngine.Random.Range(1,(g_Space1Vec[i].room.width - 2) + 1)));
 				dy = g_Space1Vec[i].room.baseY + g_Space1Vec[i].room.height - 1;
 				
 				for (int j = dy; j <= g_Space1Vec[i].baseY + g_Space1Vec[i].height; j++)

@@ -162,7 +162,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int Abs(int i) => Math.Abs(i);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
     }
 
