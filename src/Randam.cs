@@ -8,7 +8,7 @@ public class Randam : MonoBehaviour {
 
 	public MapID syurui;
 	private int mapnum;
-	private int[,] g_map = new int[25,38];  
+	private int[,] g_map = new int[GC.MAP_HEIGHT,GC.MAP_WIDTH];  
 
     Space g_space = new Space();         //区切られた空間
     List<Space> g_spaceVec = new List<Space>();
@@ -36,13 +36,13 @@ public class Randam : MonoBehaviour {
 	void Start () {
 		Map=GameObject.FindGameObjectWithTag ("MAP").gameObject;
 
-		for(int i=0;i< 25;i++) {
-			for(int j=0;j<38;j++) {
+		for(int i=0;i< GC.MAP_HEIGHT;i++) {
+			for(int j=0;j<GC.MAP_WIDTH;j++) {
 				g_map[i,j] = 0;
 			}
 		}
-		g_space.height = 25;
-		g_space.width = 38;
+		g_space.height = GC.MAP_HEIGHT;
+		g_space.width = GC.MAP_WIDTH;
 		
 		// Layouts are regenerated until there are at least 20 leaves and no room interior (size
 		// minus its 2 walls) is wider or taller than 8 cells.
@@ -61,9 +61,9 @@ public class Randam : MonoBehaviour {
 				int n = g_spaceVec.Count;
 				tf = false;
 				for (int j = 0; j < n; j++) {
-					if (g_spaceVec [j].room.height - 2 > 8)
+					if (g_spaceVec [j].room.height - 2 > GC.MAX_ROOM_HEIGHT)
 						tf = true;
-					if (g_spaceVec [j].room.width - 2 > 8)
+					if (g_spaceVec [j].room.width - 2 > GC.MAX_ROOM_WIDTH)
 						tf = true;
 				}
 			}
@@ -91,12 +91,12 @@ public class Randam : MonoBehaviour {
     //左右分割
     void SplitX(ref Space t_room, ref Space splited_room1, ref Space splited_room2)
     {
-        if (t_room.width > 4 * 2)
+        if (t_room.width > GC.MIN_ROOM_WIDTH * 2)
         {
             // The cut column leaves at least 4 cells on the left and at least 4 on the right, so
             // both halves can hold a room of the 4-cell minimum; a width of 9 allows only one cut
             // position.
-            int spX = t_room.baseX + (Random.Range(0, t_room.width - 4 * 2) + 4);
+            int spX = t_room.baseX + (Random.Range(0, t_room.width - GC.MIN_ROOM_WIDTH * 2) + GC.MIN_ROOM_WIDTH);
 
             for (int i = t_room.baseY; i < t_room.baseY + t_room.height; i++)
             {
@@ -120,11 +120,11 @@ public class Randam : MonoBehaviour {
     //上下分割
     void SplitY(ref Space t_room, ref Space splited_room1, ref Space splited_room2)
     {
-        if (t_room.height > 4 * 2)
+        if (t_room.height > GC.MIN_ROOM_HEIGHT * 2)
         {
             // The cut row leaves at least 4 rows above and 4 below it, so both halves are tall
             // enough for a minimum room.
-            int spY = t_room.baseY + (Random.Range(0, t_room.height - 4 * 2) + 4);
+            int spY = t_room.baseY + (Random.Range(0, t_room.height - GC.MIN_ROOM_HEIGHT * 2) + GC.MIN_ROOM_HEIGHT);
 
             for (int i = t_room.baseX; i < t_room.baseX + t_room.width; i++)
             {
@@ -154,7 +154,7 @@ public class Randam : MonoBehaviour {
         // when the other axis could still be split.
         if (Random.Range(0, 2) == 1)
         {
-            if (t_room.width > 4 * 2)
+            if (t_room.width > GC.MIN_ROOM_WIDTH * 2)
             {
                 SplitX(ref t_room, ref sp1, ref sp2);
                 pt = 1;
@@ -162,7 +162,7 @@ public class Randam : MonoBehaviour {
         }
         else
         {
-            if (t_room.height > 4 * 2)
+            if (t_room.height > GC.MIN_ROOM_HEIGHT * 2)
             {
                 SplitY(ref t_room, ref sp1, ref sp2);
                 pt = 1;
@@ -191,8 +191,8 @@ public class Randam : MonoBehaviour {
         {
             // Room sides range from 4 up to the full leaf size; the outer ring becomes MAP_WALL, so
             // the floor inside is 2 to size-2 cells.
-            g_spaceVec [i].room.width =  Random.Range(0, g_spaceVec[i].width  - 4 + 1) + 4;
-            g_spaceVec [i].room.height = Random.Range(0, g_spaceVec[i].height - 4 + 1) + 4;
+            g_spaceVec [i].room.width =  Random.Range(0, g_spaceVec[i].width  - GC.MIN_ROOM_WIDTH + 1) + GC.MIN_ROOM_WIDTH;
+            g_spaceVec [i].room.height = Random.Range(0, g_spaceVec[i].height - GC.MIN_ROOM_HEIGHT + 1) + GC.MIN_ROOM_HEIGHT;
 
             // The offset keeps the room inside its leaf; a room as wide as the leaf has offset 0.
             g_spaceVec [i].room.baseX = g_spaceVec[i].baseX + Random.Range(0, g_spaceVec[i].width  - g_spaceVec[i].room.width + 1);
@@ -217,9 +217,9 @@ public class Randam : MonoBehaviour {
     //出力関数
     void DrawMap()
     {
-        for (int i = 0; i < 25; i++)
+        for (int i = 0; i < GC.MAP_HEIGHT; i++)
         {
-            for (int j = 0; j < 38; j++)
+            for (int j = 0; j < GC.MAP_WIDTH; j++)
             { 
                 switch (g_map[i,j])
                 {
@@ -276,7 +276,7 @@ public class Randam : MonoBehaviour {
              }
 
             //右側の通路
-            if (g_spaceVec[i].baseX + g_spaceVec[i].width < 38)
+            if (g_spaceVec[i].baseX + g_spaceVec[i].width < GC.MAP_WIDTH)
             {
                 x = g_spaceVec[i].room.baseX + g_spaceVec[i].room.width - 1;
 
@@ -304,7 +304,7 @@ public class Randam : MonoBehaviour {
             }
 
             //下側の通路
-            if (g_spaceVec[i].baseY + g_spaceVec[i].height < 25)
+            if (g_spaceVec[i].baseY + g_spaceVec[i].height < GC.MAP_HEIGHT)
             {
                 x = g_spaceVec[i].room.baseX + Random.Range(1, g_spaceVec[i].room.width - 2 + 1);
 
@@ -325,7 +325,7 @@ public class Randam : MonoBehaviour {
 	/// </summary>
 	void DrawStart()
 	{
-		for(int i=0;i< 38;i++) {
+		for(int i=0;i< GC.MAP_WIDTH;i++) {
 			if (g_map[0,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(StartRoom,new Vector3(-2f,0f,i*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -352,7 +352,7 @@ public class Randam : MonoBehaviour {
 	}
 	void DrawGoal()
 	{
-		for(int i=0;i< 25;i++) {
+		for(int i=0;i< GC.MAP_HEIGHT;i++) {
 			if (g_map[i,0] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(doorP,new Vector3(i*5+2,4f,0),Quaternion.Euler(0f,180f,0f))as GameObject;
 				obj.transform.parent=Map.transform;
@@ -372,7 +372,7 @@ public class Randam : MonoBehaviour {
 	}
 	void DrawWall()
 	{
-		for(int i=0;i< 25;i++) {
+		for(int i=0;i< GC.MAP_HEIGHT;i++) {
 			if (g_map[i,0] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(i*5,5,0),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -383,7 +383,7 @@ public class Randam : MonoBehaviour {
 
 			}
 		}
-		for(int i=0;i< 38;i++) {
+		for(int i=0;i< GC.MAP_WIDTH;i++) {
 			if (g_map[0,i] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(Wall,new Vector3(0,5,i*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -431,8 +431,8 @@ public class Randam : MonoBehaviour {
 		// Seven more fire traps go on random room, trail or MAP_BOUNDARY cells; the loop retries until it
 		// has placed seven.
 		while (toranum < 7) {
-			int x = Random.Range(0,25);
-			int y = Random.Range(0,38);
+			int x = Random.Range(0,GC.MAP_HEIGHT);
+			int y = Random.Range(0,GC.MAP_WIDTH);
 			if (g_map[x,y] == (int)MapID.MAP_ROOM || g_map[x,y] == (int)MapID.MAP_TRAIL || g_map[x,y] == (int)MapID.MAP_BOUNDARY) {
 				obj=Instantiate(fire_trap,new Vector3(x*5,0.01f,y*5),Quaternion.identity) as GameObject;
 				obj.transform.parent=Map.transform;
@@ -445,8 +445,8 @@ public class Randam : MonoBehaviour {
 	//初期化
 	void InitMap()
 	{
-		for(int i=0;i< 25;i++) {
-			for(int j=0;j<38;j++) {
+		for(int i=0;i< GC.MAP_HEIGHT;i++) {
+			for(int j=0;j<GC.MAP_WIDTH;j++) {
 				g_map[i,j] = 0;
 			}
 		}

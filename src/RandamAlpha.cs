@@ -12,7 +12,7 @@ public class RandamAlpha : MonoBehaviour
 	/// <summary>
 	/// Indexed [row, column]. A cell at [i, j] is placed in the world at x = i*4, z = j*4.
 	/// </summary>
-	private int[,] g_map = new int[20,20];
+	private int[,] g_map = new int[GC1.MAP_HEIGHT,GC1.MAP_WIDTH];
 
 	private Space1    g_Space1    = new Space1();
 	private List<Space1> g_Space1Vec = new List<Space1>();
@@ -49,16 +49,16 @@ public class RandamAlpha : MonoBehaviour
 		//必ずその名前のゲームオブジェクトが親になるように設計
 		Map = GameObject.FindGameObjectWithTag("MAP").gameObject;
 		
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < GC1.MAP_HEIGHT; i++)
 		{
-			for (int j = 0; j < 20; j++)
+			for (int j = 0; j < GC1.MAP_WIDTH; j++)
 			{
 				g_map[i,j] = 0;
 			}
 		}
 
-		g_Space1.height = 20;
-		g_Space1.width  = 20;
+		g_Space1.height = GC1.MAP_HEIGHT;
+		g_Space1.width  = GC1.MAP_WIDTH;
 
 		// Retry until there are at least 12 areas and no room interior (size minus its two wall
 		// cells) is larger than 8. Both checks run on every pass, so one oversized room forces a
@@ -82,12 +82,12 @@ public class RandamAlpha : MonoBehaviour
 			branch = false;
 			for (int i = 0; i < vecSize; i++)
 			{
-				if (g_Space1Vec[i].room.height - 2 > 8)
+				if (g_Space1Vec[i].room.height - 2 > GC1.MAX_ROOM_HEIGHT)
 				{
 					branch = true;
 				}
 
-				if (g_Space1Vec[i].room.width - 2 > 8)
+				if (g_Space1Vec[i].room.width - 2 > GC1.MAX_ROOM_WIDTH)
 				{
 					branch = true;
 				}
@@ -110,15 +110,15 @@ public class RandamAlpha : MonoBehaviour
 	private void SplitX(ref Space1 t_room,ref Space1 splited_room1,ref Space1 splited_room2)
 	{
 		
-		if (t_room.width > 8)
+		if (t_room.width > GC1.MIN_ROOM_WIDTH * 2)
 		{	
 			// The cut offset is in 4..width-5, so both halves are at least 4 wide. For example,
 			// width 20 gives an offset of 4..15, left half width 4..15 and right half width 15..4.
-			int splited_baseX = t_room.baseX + ((UnityEngine.Random.Range(0,t_room.width - 8)) + 4);
+			int splited_baseX = t_room.baseX + ((UnityEngine.Random.Range(0,t_room.width - GC1.MIN_ROOM_WIDTH * 2)) + GC1.MIN_ROOM_WIDTH);
 
 			for (int i = t_room.baseY; i < t_room.baseY + t_room.height;i++)
 			{
-				g_map[i,splited_baseX]  = 1;
+				g_map[i,splited_baseX]  = (int)MapID1.MAP_BOUNDARY;
 			}
 			
 			splited_room1.baseX = t_room.baseX;
@@ -138,13 +138,13 @@ public class RandamAlpha : MonoBehaviour
 	private void SplitY(ref Space1 t_room,ref Space1 splited_room1,ref Space1 splited_room2)
 	{
 		
-		if (t_room.height > 8)
+		if (t_room.height > GC1.MIN_ROOM_HEIGHT * 2)
 		{
 			// The offset is in 4..height-5, so both halves are at least 4 tall, as in SplitX.
-			int splited_baseY = t_room.baseY + ((UnityEngine.Random.Range(0,t_room.height - 8)) + 4);
+			int splited_baseY = t_room.baseY + ((UnityEngine.Random.Range(0,t_room.height - GC1.MIN_ROOM_HEIGHT * 2)) + GC1.MIN_ROOM_HEIGHT);
 
 			for (int i = t_room.baseX; i < t_room.baseX + t_room.width; i++){
-				g_map[splited_baseY,i] = 1;
+				g_map[splited_baseY,i] = (int)MapID1.MAP_BOUNDARY;
 			}
 
 			splited_room1.baseX = t_room.baseX;
@@ -175,12 +175,12 @@ public class RandamAlpha : MonoBehaviour
 
 		if (UnityEngine.Random.Range(0,2) == 1)
 		{
-			if (t_room.width > 8)
+			if (t_room.width > GC1.MIN_ROOM_WIDTH * 2)
 			{
 				SplitX(ref t_room,ref splited_room1,ref splited_room2);
 				flag = 1;
 			}
-		}else if (t_room.height > 8)
+		}else if (t_room.height > GC1.MIN_ROOM_HEIGHT * 2)
 		{
 			SplitY(ref t_room,ref splited_room1,ref splited_room2);
 			flag = 1;
@@ -210,8 +210,8 @@ public class RandamAlpha : MonoBehaviour
 		for (int i = 0; i < size; i++)
 		{
 
-			g_Space1Vec[i].room.width  = UnityEngine.Random.Range(0,g_Space1Vec[i].width - 4 + 1) + 4;
-			g_Space1Vec[i].room.height = UnityEngine.Random.Range(0,g_Space1Vec[i].height - 4 + 1) + 4;
+			g_Space1Vec[i].room.width  = UnityEngine.Random.Range(0,g_Space1Vec[i].width - GC1.MIN_ROOM_WIDTH + 1) + GC1.MIN_ROOM_WIDTH;
+			g_Space1Vec[i].room.height = UnityEngine.Random.Range(0,g_Space1Vec[i].height - GC1.MIN_ROOM_HEIGHT + 1) + GC1.MIN_ROOM_HEIGHT;
 
 			g_Space1Vec[i].room.baseX = g_Space1Vec[i].baseX + UnityEngine.Random.Range(0,g_Space1Vec[i].width - g_Space1Vec[i].room.width + 1);
 			g_Space1Vec[i].room.baseY = g_Space1Vec[i].baseY + UnityEngine.Random.Range(0,g_Space1Vec[i].height - g_Space1Vec[i].room.height + 1);
@@ -226,12 +226,12 @@ public class RandamAlpha : MonoBehaviour
 					    k == g_Space1Vec[i].room.baseX || k == g_Space1Vec[i].room.baseX + g_Space1Vec[i].room.width  - 1)
 					{
                         
-						g_map[j,k] = 2;
+						g_map[j,k] = (int)MapID1.MAP_WALL;
 
 					}else
 					{
 					
-						g_map[j,k] = 3;
+						g_map[j,k] = (int)MapID1.MAP_ROOM;
 					
 					}
 
@@ -246,9 +246,9 @@ public class RandamAlpha : MonoBehaviour
 	/// </summary>
 	void DrawMap(){
 		
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < GC1.MAP_HEIGHT; i++)
 		{
-			for (int j = 0; j < 20; j++)
+			for (int j = 0; j < GC1.MAP_WIDTH; j++)
 			{
 				if (g_map[i, j] == (int)MapID1.MAP_BOUNDARY)
 				{
@@ -266,7 +266,7 @@ public class RandamAlpha : MonoBehaviour
 					obj = Instantiate(Room, new Vector3(i * 4, 0, j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
 				}
-				else if(g_map[i, j] == 4)
+				else if(g_map[i, j] == (int)MapID1.MAP_TRAIL)
 				{
 					obj = Instantiate(Trail, new Vector3(i * 4, 0, j * 4), Quaternion.identity)as GameObject;
 					obj.transform.parent = Map.transform;
@@ -302,14 +302,14 @@ public class RandamAlpha : MonoBehaviour
 			
 				for (int j = g_Space1Vec[i].room.baseX; j >= g_Space1Vec[i].baseX - 1;j--)
 				{										
-					g_map[dy,j] = 4;
+					g_map[dy,j] = (int)MapID1.MAP_TRAIL;
 				}
 
 				obj = Instantiate(door1, new Vector3(dy * 4 + 2.5f, 0 + 6, g_Space1Vec[i].room.baseX * 4),Quaternion.Euler(0,0,0))as GameObject;
 				obj.transform.parent = Map.transform;
 			}
 			
-			if (g_Space1Vec[i].baseX + g_Space1Vec[i].width < 20)
+			if (g_Space1Vec[i].baseX + g_Space1Vec[i].width < GC1.MAP_WIDTH)
 			{
 				
 				dx = g_Space1Vec[i].room.baseX + g_Space1Vec[i].room.width - 1;
@@ -318,7 +318,7 @@ public class RandamAlpha : MonoBehaviour
 				// The loop ends at baseX+width, which is the boundary column beyond this area.
 				for (int j = dx; j <= g_Space1Vec[i].baseX + g_Space1Vec[i].width; j++)
 				{
-					g_map[dy, j] = 4;
+					g_map[dy, j] = (int)MapID1.MAP_TRAIL;
 				}
 
 				obj = Instantiate(door1, new Vector3(dy * 4 + 2.5f, 0 + 6, dx * 4),Quaternion.Euler(0,0,0))as GameObject;
@@ -332,21 +332,21 @@ public class RandamAlpha : MonoBehaviour
 			
 				for (int j = g_Space1Vec[i].room.baseY; j >= g_Space1Vec[i].baseY - 1; j--)
 				{
-					g_map[j,dx] = 4;
+					g_map[j,dx] = (int)MapID1.MAP_TRAIL;
 				}
 
 				obj = Instantiate(door1_tate, new Vector3(g_Space1Vec[i].room.baseY * 4, 0 + 6, dx * 4 - 2.5f),Quaternion.Euler(0,90,0))as GameObject;
 				obj.transform.parent = Map.transform;
 			}
 
-			if (g_Space1Vec[i].baseY + g_Space1Vec[i].height < 20)
+			if (g_Space1Vec[i].baseY + g_Space1Vec[i].height < GC1.MAP_HEIGHT)
 			{
 				dx = g_Space1Vec[i].room.baseX + ((UnityEngine.Random.Range(1,(g_Space1Vec[i].room.width - 2) + 1)));
 				dy = g_Space1Vec[i].room.baseY + g_Space1Vec[i].room.height - 1;
 				
 				for (int j = dy; j <= g_Space1Vec[i].baseY + g_Space1Vec[i].height; j++)
 				{
-					g_map[j, dx] = 4;
+					g_map[j, dx] = (int)MapID1.MAP_TRAIL;
 				}
 
 				obj = Instantiate(door1_tate, new Vector3(dy * 4, 0 + 6, dx * 4 - 2.5f),Quaternion.Euler(0,90,0))as GameObject;
@@ -364,7 +364,7 @@ public class RandamAlpha : MonoBehaviour
 	void DrawStart()
 	{
 
-		for(int i = 0; i < 20; i++)
+		for(int i = 0; i < GC1.MAP_WIDTH; i++)
 		{
 			if (g_map[0, i] == (int)MapID1.MAP_BOUNDARY)
 			{
@@ -373,7 +373,7 @@ public class RandamAlpha : MonoBehaviour
 				obj.transform.parent = Map.transform;
 				obj = Instantiate(Player, new Vector3(-10, 0 + 1, i * 4),Quaternion.Euler(0,90,0))as GameObject;
 				obj.transform.parent = Map.transform;
-				g_map[0, i] = 5;
+				g_map[0, i] = (int)MapID1.MAP_ROAD;
 				break;
 			}
 			else if (g_map[19, i] == (int)MapID1.MAP_BOUNDARY)
@@ -382,7 +382,7 @@ public class RandamAlpha : MonoBehaviour
 				obj.transform.parent = Map.transform;
 				obj = Instantiate(Player, new Vector3(76 + 10, 0 + 1, (i * 4)), Quaternion.Euler(0,270,0))as GameObject;
 				obj.transform.parent = Map.transform;
-				g_map[19, i] = 5;
+				g_map[19, i] = (int)MapID1.MAP_ROAD;
 				break;
 			}
 		}
@@ -392,20 +392,20 @@ public class RandamAlpha : MonoBehaviour
 	void DrawGoal()
 	{
 
-		for (int i = 0; i < 20; i++){
+		for (int i = 0; i < GC1.MAP_HEIGHT; i++){
 
 			if (g_map[i, 0] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(doorP, new Vector3((i * 4) + 2, 0 + 4, 0), Quaternion.Euler(0,180,0))as GameObject;
 				obj.transform.parent = Map.transform;
-				g_map[i, 0] = 3;
+				g_map[i, 0] = (int)MapID1.MAP_ROOM;
 				break;	
 			}
 			else if (g_map[i, 19] == (int)MapID1.MAP_BOUNDARY)
 			{
 				obj = Instantiate(doorP, new Vector3((i * 4) - 2, 0 + 4, 76 + 19), Quaternion.Euler(0,0,0))as GameObject;
 				obj.transform.parent = Map.transform;
-				g_map[i, 19] = 3;
+				g_map[i, 19] = (int)MapID1.MAP_ROOM;
 				break;
 			}
 		}
@@ -418,7 +418,7 @@ public class RandamAlpha : MonoBehaviour
 	/// </summary>
 	void DrawWall(){
 		
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < GC1.MAP_HEIGHT; i++)
 		{
 			if (g_map[i, 0] == (int)MapID1.MAP_BOUNDARY)
 			{
@@ -433,7 +433,7 @@ public class RandamAlpha : MonoBehaviour
 			}
 
 		}
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < GC1.MAP_WIDTH; i++)
 		{
 			if (g_map[0, i] == (int)MapID1.MAP_BOUNDARY)
 			{
@@ -502,9 +502,9 @@ public class RandamAlpha : MonoBehaviour
 	
 	void InitMap(){
 
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < GC1.MAP_HEIGHT; i++)
 		{
-			for (int j = 0; j < 20; j++)
+			for (int j = 0; j < GC1.MAP_WIDTH; j++)
 			{
 				g_map[i,j] = 0;
 			}

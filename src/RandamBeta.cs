@@ -44,7 +44,7 @@ public class RandamBeta : MonoBehaviour {
 	// タイルは16×16分割
 	// 1マス4×4
 
-	int[,] g_map = new int[16, 16];
+	int[,] g_map = new int[GC2.MAP_HEIGHT, GC2.MAP_WIDTH];
 
 	/// <summary>
 	/// Root rectangle covering the whole grid; Split recurses from it and leaves the leaf
@@ -100,16 +100,16 @@ public class RandamBeta : MonoBehaviour {
 		WallMesh = this.Map.transform.FindChild ("WallMesh").gameObject;
 		TrailMesh = this.Map.transform.FindChild ("TrailMesh").gameObject;
 		//g_mapの初期化
-		for (int i = 0; i < 16; i++) {
-			for (int j = 0; j < 16; j++) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
+			for (int j = 0; j < GC2.MAP_WIDTH; j++) {
 				g_map [i, j] = 0;
 
 			}
 		}
 
 		//tileの数を格納
-		g_Space2.height = 16;
-		g_Space2.width = 16;
+		g_Space2.height = GC2.MAP_HEIGHT;
+		g_Space2.width = GC2.MAP_WIDTH;
 
 
 		bool Judgment = true;
@@ -136,10 +136,10 @@ public class RandamBeta : MonoBehaviour {
 			for (int i = 0; i < max; i++) {
 				// room.height - 2 is the interior size; a 16-wide leaf can give a room of 16,
 				// interior 14, which is rejected here.
-				if (g_Space2Vec[i].room.height - 2 > 5) {
+				if (g_Space2Vec[i].room.height - 2 > GC2.MAX_ROOM_HEIGHT) {
 					Judgment = true;
 				}
-				if (g_Space2Vec[i].room.width - 2 > 5) {
+				if (g_Space2Vec[i].room.width - 2 > GC2.MAX_ROOM_WIDTH) {
 					Judgment = true;
 				}
 			}
@@ -147,11 +147,11 @@ public class RandamBeta : MonoBehaviour {
 			// Reset each pass so only the current layout's border hits are counted.
 			regeneratecount = 0;
 			int n = 0;
-			for (int i = 0; i < 16; i++) {
+			for (int i = 0; i < GC2.MAP_WIDTH; i++) {
 				if (start == StartExitDirection.UP || exit == StartExitDirection.UP) {
 					// Row 0 holding a 1 means a split line reaches the top edge; its column is
 					// kept in n for the opposite-side check.
-					if (g_map [0, i] == 1) {
+					if (g_map [0, i] == (int)MapID2.MAP_BOUNDARY) {
 						n = i;
 
 						regeneratecount++;
@@ -165,7 +165,7 @@ public class RandamBeta : MonoBehaviour {
 			// Stops before i = 0, so column 0 on the bottom edge is never examined.
 			for (int i = 15; i > 0; i--) {
 				if (start == StartExitDirection.DOWN || exit == StartExitDirection.DOWN) {
-					if (g_map [15, i] == 1) {
+					if (g_map [15, i] == (int)MapID2.MAP_BOUNDARY) {
 						// A bottom hit in the same column as the top hit is not counted, so a
 						// single straight line through both edges gives only one point.
 						if (i != n) {
@@ -176,9 +176,9 @@ public class RandamBeta : MonoBehaviour {
 				}
 			}
 
-			for (int i = 0; i < 16; i++) {
+			for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
 				if (start == StartExitDirection.LEFT || exit == StartExitDirection.LEFT) {
-					if (g_map [i, 0] == 1) {
+					if (g_map [i, 0] == (int)MapID2.MAP_BOUNDARY) {
 						n = i;
 						regeneratecount++;
 						break;
@@ -188,7 +188,7 @@ public class RandamBeta : MonoBehaviour {
 
 			for (int i = 15; i > 0; i--) {
 				if (start == StartExitDirection.RIGHT || exit == StartExitDirection.RIGHT) {
-					if (g_map [i, 15] == 1) {
+					if (g_map [i, 15] == (int)MapID2.MAP_BOUNDARY) {
 						if (i != n) {
 							regeneratecount++;
 							break;
@@ -226,13 +226,13 @@ public class RandamBeta : MonoBehaviour {
 	/// <param name="splited_room2"></param>
 	void SplitX(ref Space2 t_room, ref Space2 splited_room1, ref Space2 splited_room2) {
 		//関数のキャスティング問題が有り処理的に正しそうな関数を作成
-		if (t_room.width > 8) {
+		if (t_room.width > GC2.MIN_ROOM_WIDTH * 2) {
 			// Split column lies at least 4 cells from the left edge and at least 3 from the right.
 			// Example: baseX 0, width 16 gives s in 4..11, so both halves are at least 4 wide.
-			int s = t_room.baseX + Random.Range (0, t_room.width - 8) + 4;
+			int s = t_room.baseX + Random.Range (0, t_room.width - GC2.MIN_ROOM_WIDTH * 2) + GC2.MIN_ROOM_WIDTH;
 			// 壁を置く(ダンジョンは0、壁は1)
 			for (int i = t_room.baseY; i < t_room.baseY + t_room.height; i++) {
-				g_map [i, s] = 1;
+				g_map [i, s] = (int)MapID2.MAP_BOUNDARY;
 			}
 
 			splited_room1.baseX = t_room.baseX;
@@ -257,12 +257,12 @@ public class RandamBeta : MonoBehaviour {
 	/// <param name="splited_room2"></param>
 	void SplitY(ref Space2 t_room, ref Space2 splited_room1, ref Space2 splited_room2) {
 		//関数のキャスティング問題が有り処理的に正しそうな関数を作成
-		if (t_room.height > 8) {
+		if (t_room.height > GC2.MIN_ROOM_HEIGHT * 2) {
 			// Same rule as SplitX on rows: width 16 from baseY 0 gives s in 4..11.
-			int s = t_room.baseY + Random.Range (0, t_room.height - 8) + 4;
+			int s = t_room.baseY + Random.Range (0, t_room.height - GC2.MIN_ROOM_HEIGHT * 2) + GC2.MIN_ROOM_HEIGHT;
 			// 壁を置く(ダンジョンは0、壁は1)
 			for (int i = t_room.baseX; i < t_room.baseX + t_room.width; i++) {
-				g_map [s, i] = 1;
+				g_map [s, i] = (int)MapID2.MAP_BOUNDARY;
 			}
 
 			splited_room1.baseX = t_room.baseX;
@@ -286,12 +286,12 @@ public class RandamBeta : MonoBehaviour {
 		// A coin flip picks the axis; if that axis is 8 or less the rectangle becomes a leaf even
 		// when the other axis could still split.
 		if (Random.Range(0, 2) == 1) {
-			if (t_room.width > 8) {
+			if (t_room.width > GC2.MIN_ROOM_WIDTH * 2) {
 				SplitX (ref t_room, ref splited_room1, ref splited_room2);
 				splited = 1;
 			}
 		} else {
-			if (t_room.height > 8) {
+			if (t_room.height > GC2.MIN_ROOM_HEIGHT * 2) {
 				SplitY (ref t_room, ref splited_room1, ref splited_room2);
 				splited = 1;
 			}
@@ -312,8 +312,8 @@ public class RandamBeta : MonoBehaviour {
 		int tileCount = g_Space2Vec.Count;
 		for (int i = 0; i < tileCount; i++) {
 			//横縦の個数を計算
-			g_Space2Vec [i].room.width = Random.Range (0, g_Space2Vec [i].width - 4 + 1) + 4;
-			g_Space2Vec [i].room.height = Random.Range (0, g_Space2Vec[i].height - 4 + 1) + 4;
+			g_Space2Vec [i].room.width = Random.Range (0, g_Space2Vec [i].width - GC2.MIN_ROOM_WIDTH + 1) + GC2.MIN_ROOM_WIDTH;
+			g_Space2Vec [i].room.height = Random.Range (0, g_Space2Vec[i].height - GC2.MIN_ROOM_HEIGHT + 1) + GC2.MIN_ROOM_HEIGHT;
 
 			// Offset keeps the room fully inside its leaf: 0..(leaf width - room width).
 			g_Space2Vec [i].room.baseX = g_Space2Vec [i].baseX + Random.Range (0, g_Space2Vec [i].width - g_Space2Vec [i].room.width + 1);
@@ -330,9 +330,9 @@ public class RandamBeta : MonoBehaviour {
 					// overwriting whatever was there.
 					if (j == g_Space2Vec [i].room.baseY || j == g_Space2Vec [i].room.baseY + g_Space2Vec [i].room.height - 1 ||
 						k == g_Space2Vec [i].room.baseX || k == g_Space2Vec [i].room.baseX + g_Space2Vec [i].room.width - 1) {
-						g_map [j, k] = 2;
+						g_map [j, k] = (int)MapID2.MAP_WALL;
 					} else {
-						g_map [j, k] = 3;
+						g_map [j, k] = (int)MapID2.MAP_ROOM;
 					}
 				}
 			}
@@ -342,10 +342,10 @@ public class RandamBeta : MonoBehaviour {
 	//map情報を変更
 	void DrawMap() {
 
-		for (int i = 0; i < 16; i++) {
-			for (int j = 0; j < 16; j++) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
+			for (int j = 0; j < GC2.MAP_WIDTH; j++) {
 				switch (g_map [i, j]) {
-				case 2:
+				case (int)MapID2.MAP_WALL:
 					// Edge cells and cells bounded on all four sides by frame or empty cells get
 					// the plain wall; other cells get a random variant turned 0 or 90 degrees.
 					if (i == 0 || i == 15 || j == 0 || j == 15|| isAdjacentWall(i,j)) {
@@ -361,7 +361,7 @@ public class RandamBeta : MonoBehaviour {
 						obj = (GameObject)Instantiate (VariantWall[wallKind], new Vector3 (i * 4, 4, j * 4) + MakePoint, Quaternion.Euler (0, kaiten, 0));
 					}
 					break;
-				case 0:
+				case (int)MapID2.MAP_NOT_OBJECT:
 					// Border cells are tested first so isAdjacentWall never reads outside the
 					// 16x16 array.
 					if (i == 0 || i == 15 || j == 0 || j == 15 || isAdjacentWall(i, j)) {
@@ -378,17 +378,17 @@ public class RandamBeta : MonoBehaviour {
 					}
 					break;
 
-				case 1:
+				case (int)MapID2.MAP_BOUNDARY:
 					// Split lines (1), floors (3) and corridors (4) are parented under TrailMesh
 					// so CombineScript can merge them after placement.
 					obj = (GameObject)Instantiate (BoundAry, new Vector3 (i * 4, 0, j * 4) + MakePoint, Quaternion.identity);
 					obj.transform.parent = TrailMesh.transform;//ゲームオブジェクト配置マスの格納先
 					break;
-				case 3:
+				case (int)MapID2.MAP_ROOM:
 					obj = (GameObject)Instantiate (Room, new Vector3 (i * 4, 0, j * 4) + MakePoint, Quaternion.identity);
 					obj.transform.parent = TrailMesh.transform;//ゲームオブジェクト配置マスの格納先
 					break;
-				case 4:
+				case (int)MapID2.MAP_TRAIL:
 					obj = (GameObject)Instantiate (Trail, new Vector3 (i * 4, 0, j * 4) + MakePoint, Quaternion.identity);
 					obj.transform.parent = TrailMesh.transform;//ゲームオブジェクト配置マスの格納先
 					break;
@@ -410,7 +410,7 @@ public class RandamBeta : MonoBehaviour {
 				// Carves from the room's left edge out to the split column just left of the leaf,
 				// turning those cells into corridor 4.
 				for (int k = g_Space2Vec [i].room.baseX; k >= g_Space2Vec [i].baseX - 1; k--) {
-					g_map [j, k] = 4;
+					g_map [j, k] = (int)MapID2.MAP_TRAIL;
 				}
 
 				// 1 in 8 chance of a door, 1 in 8 of a grate, otherwise an open gap.
@@ -426,7 +426,7 @@ public class RandamBeta : MonoBehaviour {
 			}
 			// Leaves touching the right edge of the grid get no right corridor, keeping carving
 			// inside the array.
-			if (g_Space2Vec [i].baseX + g_Space2Vec [i].width < 16) {
+			if (g_Space2Vec [i].baseX + g_Space2Vec [i].width < GC2.MAP_WIDTH) {
 				//３個目の四角の出口作成
 				int y = g_Space2Vec [i].room.baseX + g_Space2Vec [i].room.width - 1;
 				int x = g_Space2Vec [i].room.baseY + Random.Range (1, g_Space2Vec [i].room.height - 2 + 1);
@@ -434,7 +434,7 @@ public class RandamBeta : MonoBehaviour {
 				// Runs through to the split column just right of the leaf, so corridors from both
 				// sides meet on that line.
 				for (int j = y; j <= g_Space2Vec [i].baseX + g_Space2Vec [i].width; j++) {
-					g_map [x, j] = 4;
+					g_map [x, j] = (int)MapID2.MAP_TRAIL;
 				}
 
 				int doorKind = Random.RandomRange (0, 8);
@@ -453,7 +453,7 @@ public class RandamBeta : MonoBehaviour {
 				int x = g_Space2Vec [i].room.baseX + Random.Range (1, g_Space2Vec [i].room.width - 2 + 1);
 
 				for (int j = g_Space2Vec [i].room.baseY; j >= g_Space2Vec [i].baseY - 1; j--) {
-					g_map [j, x] = 4;
+					g_map [j, x] = (int)MapID2.MAP_TRAIL;
 				}
 
 				int doorKind = Random.RandomRange (0, 8);
@@ -466,7 +466,7 @@ public class RandamBeta : MonoBehaviour {
 				}
 			}
 
-			if (g_Space2Vec [i].baseY + g_Space2Vec [i].height < 16) {
+			if (g_Space2Vec [i].baseY + g_Space2Vec [i].height < GC2.MAP_HEIGHT) {
 
 				//４個目の四角の出口作成
 
@@ -474,7 +474,7 @@ public class RandamBeta : MonoBehaviour {
 				int y = g_Space2Vec [i].room.baseY + g_Space2Vec [i].room.height - 1;
 
 				for (int j = y; j <= g_Space2Vec [i].baseY + g_Space2Vec [i].height; j++) {
-					g_map [j, x] = 4;
+					g_map [j, x] = (int)MapID2.MAP_TRAIL;
 				}
 
 				int doorKind = Random.RandomRange (0, 8);
@@ -493,12 +493,12 @@ public class RandamBeta : MonoBehaviour {
 	void DrawStart(){
 		//start座標
 		//上に見る
-		for (int i = 0; i < 16; i++) {
+		for (int i = 0; i < GC2.MAP_WIDTH; i++) {
 			// Marks the first split line cell on each requested side as 5 so DrawWall skips it and
 			// leaves an opening.
 			if (start == StartExitDirection.UP || exit == StartExitDirection.UP) {
-				if (g_map [0, i] == 1) {
-					g_map [0, i] = 5;
+				if (g_map [0, i] == (int)MapID2.MAP_BOUNDARY) {
+					g_map [0, i] = (int)MapID2.MAP_ROAD;
 					break;
 				}
 			}
@@ -506,17 +506,17 @@ public class RandamBeta : MonoBehaviour {
 		//下見る
 		for (int i = 15; i > 0; i--) {
 			if (start == StartExitDirection.DOWN || exit == StartExitDirection.DOWN) {
-				if (g_map [15, i] == 1) {
-					g_map [15, i] = 5;
+				if (g_map [15, i] == (int)MapID2.MAP_BOUNDARY) {
+					g_map [15, i] = (int)MapID2.MAP_ROAD;
 					break;
 				}
 			}
 		}
 		//左見る
-		for (int i = 0; i < 16; i++) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
 			if (start == StartExitDirection.LEFT || exit == StartExitDirection.LEFT) {
-				if (g_map [i, 0] == 1) {
-					g_map [i, 0] = 5;
+				if (g_map [i, 0] == (int)MapID2.MAP_BOUNDARY) {
+					g_map [i, 0] = (int)MapID2.MAP_ROAD;
 					break;
 				}
 			}
@@ -524,27 +524,27 @@ public class RandamBeta : MonoBehaviour {
 		//右見る
 		for (int i = 15; i > 0; i--) {
 			if (start == StartExitDirection.RIGHT || exit == StartExitDirection.RIGHT) {
-				if (g_map [i, 15] == 1) {
-					g_map [i, 15] = 5;
+				if (g_map [i, 15] == (int)MapID2.MAP_BOUNDARY) {
+					g_map [i, 15] = (int)MapID2.MAP_ROAD;
 					break;
 				}
 			}
 		}
 	}
 	void DrawGoal(){
-		for (int i = 0; i < 16; i++) {
-			if (g_map [i, 0] == 1) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
+			if (g_map [i, 0] == (int)MapID2.MAP_BOUNDARY) {
 				// Places the exit door at the first left or right edge split cell found and turns
 				// that cell into floor.
 				obj = (GameObject)Instantiate (doorP, new Vector3 (i * 4 + 2 , 4, 0), Quaternion.Euler (0, 180, 0));
 				obj.transform.parent = Map.transform;
-				g_map [i, 0] = 3;
+				g_map [i, 0] = (int)MapID2.MAP_ROOM;
 				return;
 			}
-			if (g_map [i, 15] == 1) {
+			if (g_map [i, 15] == (int)MapID2.MAP_BOUNDARY) {
 				obj = (GameObject)Instantiate (doorP, new Vector3 (i * 4-2, 4, 75), Quaternion.Euler (0, 0, 0));
 				obj.transform.parent = Map.transform;
-				g_map [i, 15] = 3;
+				g_map [i, 15] = (int)MapID2.MAP_ROOM;
 				return;
 			}
 		}
@@ -552,23 +552,23 @@ public class RandamBeta : MonoBehaviour {
 
 	void DrawWall() {
 		print ("maog;");
-		for (int i = 0; i < 16; i++) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
 			// Only split cells still at 1 get an edge wall; cells marked 5 by DrawStart stay open.
-			if (g_map [i, 0] == 1) {
+			if (g_map [i, 0] == (int)MapID2.MAP_BOUNDARY) {
 				obj = (GameObject)Instantiate (BasicWall, new Vector3 (i * 4, 4, 0) + MakePoint, Quaternion.identity);
 				obj.transform.parent = Map.transform;
 			}
-			if (g_map [i, 15] == 1) {
+			if (g_map [i, 15] == (int)MapID2.MAP_BOUNDARY) {
 				obj = (GameObject)Instantiate (BasicWall, new Vector3 (i * 4, 4, 4 * 15) + MakePoint, Quaternion.identity);
 				obj.transform.parent = Map.transform;
 			}
 		}
-		for (int i = 0; i < 16; i++) {
-			if (g_map [0, i] == 1) {
+		for (int i = 0; i < GC2.MAP_WIDTH; i++) {
+			if (g_map [0, i] == (int)MapID2.MAP_BOUNDARY) {
 				obj = (GameObject)Instantiate (BasicWall, new Vector3 (0, 4, i * 4) + MakePoint, Quaternion.identity);
 				obj.transform.parent = Map.transform;
 			}
-			if (g_map [15, i] == 1) {
+			if (g_map [15, i] == (int)MapID2.MAP_BOUNDARY) {
 				obj = (GameObject)Instantiate (BasicWall, new Vector3 (4 * 15, 4, i * 4) + MakePoint, Quaternion.identity);
 				obj.transform.parent = Map.transform;
 			}
@@ -641,9 +641,9 @@ public class RandamBeta : MonoBehaviour {
 		// Extra needle traps on random corridor, floor or split cells; on easy each placement
 		// counts twice, so 4 are placed instead of 7.
 		while(num2<7){
-			int j = Random.Range(0,16);
-			int k = Random.Range(0,16);
-			if(g_map[j,k]==3||g_map[j,k]==4||g_map[j,k]==1){
+			int j = Random.Range(0,GC2.MAP_HEIGHT);
+			int k = Random.Range(0,GC2.MAP_WIDTH);
+			if(g_map[j,k]==(int)MapID2.MAP_ROOM||g_map[j,k]==(int)MapID2.MAP_TRAIL||g_map[j,k]==(int)MapID2.MAP_BOUNDARY){
 				obj = (GameObject)Instantiate (needle_trap,new Vector3 (j * 4, 0.01f, k * 4)+MakePoint,Quaternion.identity);
 				obj.name = needle_trap.name;
 				obj.transform.parent = Map.transform;
@@ -672,8 +672,8 @@ public class RandamBeta : MonoBehaviour {
 	}
 	//マップの初期化（16×16初期値0）
 	void InitMap(){
-		for (int i = 0; i < 16; i++) {
-			for (int j = 0; j < 16; j++) {
+		for (int i = 0; i < GC2.MAP_HEIGHT; i++) {
+			for (int j = 0; j < GC2.MAP_WIDTH; j++) {
 				g_map [i, j] = 0;
 			}
 		}
@@ -726,7 +726,7 @@ public class RandamBeta : MonoBehaviour {
 	bool isAdjacentWall(int i, int j){
 		// True when all four neighbours are frame (2) or empty (0); needs i and j in 1..14, which
 		// DrawMap ensures by checking the border first.
-		if ((g_map [i - 1, j] == 2 || g_map [i - 1, j] == 0) && (g_map [i + 1, j] == 2 || g_map [i + 1, j] == 0) && (g_map [i, j - 1] == 2 || g_map [i, j - 1] == 0) && (g_map [i, j + 1] == 2 || g_map [i, j + 1] == 0)) {
+		if ((g_map [i - 1, j] == (int)MapID2.MAP_WALL || g_map [i - 1, j] == (int)MapID2.MAP_NOT_OBJECT) && (g_map [i + 1, j] == (int)MapID2.MAP_WALL || g_map [i + 1, j] == (int)MapID2.MAP_NOT_OBJECT) && (g_map [i, j - 1] == (int)MapID2.MAP_WALL || g_map [i, j - 1] == (int)MapID2.MAP_NOT_OBJECT) && (g_map [i, j + 1] == (int)MapID2.MAP_WALL || g_map [i, j + 1] == (int)MapID2.MAP_NOT_OBJECT)) {
 			return true;
 		} else {
 			return false;
