@@ -14,7 +14,7 @@ public class Blinker : MonoBehaviour {
 	private float time;
 	private bool flg;
 
-	private Text img;
+	private Text text;
 
 	// Use this for initialization
 	void Start () {
@@ -23,7 +23,7 @@ public class Blinker : MonoBehaviour {
 		GameManager.count = 0;
 		GameManager.Survival = false;
 
-		img = gameObject.GetComponent<Text>();
+		text = gameObject.GetComponent<Text>();
 		flg = true;
 		time = 0;
 	}
@@ -36,14 +36,14 @@ public class Blinker : MonoBehaviour {
 		if (flg) {
 			// Lerp clamps time to 1, so alpha reaches exactly 0 or 1 and the equality checks can
 			// fire.
-			img.color = new Color(255, 255, 255, Mathf.Lerp (1, 0, time));
-			if(img.color.a == 0){
+			text.color = new Color(255, 255, 255, Mathf.Lerp (1, 0, time));
+			if(text.color.a == 0){
 				flg = false;
 				time = 0;
 			}
 		} else {
-			img.color = new Color(255, 255, 255, Mathf.Lerp (0, 1, time));
-			if(img.color.a == 1){
+			text.color = new Color(255, 255, 255, Mathf.Lerp (0, 1, time));
+			if(text.color.a == 1){
 				flg = true;
 				time = 0;
 			}

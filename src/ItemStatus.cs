@@ -217,7 +217,7 @@ public class ItemStatus : MonoBehaviour {
         ShortcutManager.ShortcutRandamItemStatus[num] = randItemState;
     }
 
-    public RandamItemState getRundamState()
+    public RandamItemState getRandamState()
     {
         if (randItemState == null)
             return null;

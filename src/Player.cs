@@ -345,19 +345,19 @@ public class Player: MonoBehaviour
             {
                 Sound.main.PlaySound(16);
                 specialAbility.RestoreState(3);
-                specialAbility.InitRnadomID(3);
+                specialAbility.InitRandomID(3);
             }
             if (change >= 50 && 50 > ZOMBIE_Slider.value)
             {
                 Sound.main.PlaySound(16);
                 specialAbility.RestoreState(2);
-                specialAbility.InitRnadomID(2);
+                specialAbility.InitRandomID(2);
             }
             if (change >= 25 && 25 > ZOMBIE_Slider.value)
             {
                 Sound.main.PlaySound(16);
                 specialAbility.RestoreState(1);
-                specialAbility.InitRnadomID(1);
+                specialAbility.InitRandomID(1);
             }
         }
         // The item is used up even when neither branch applied.
@@ -463,11 +463,11 @@ public class Player: MonoBehaviour
 
             //ゾンビの能力前の状態に戻す
             specialAbility.RestoreState(3);
-            specialAbility.InitRnadomID(3);
+            specialAbility.InitRandomID(3);
             specialAbility.RestoreState(2);
-            specialAbility.InitRnadomID(2);
+            specialAbility.InitRandomID(2);
             specialAbility.RestoreState(1);
-            specialAbility.InitRnadomID(1);
+            specialAbility.InitRandomID(1);
             
             zombieDeathFlg = false;
         }

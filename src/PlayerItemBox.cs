@@ -165,7 +165,7 @@ public class PlayerItemBox : MonoBehaviour {
         if (itemStatus == null)
         {
             EquipWepon.GetComponent<ItemStatus>().Init();
-            itemStatus = EquipWepon.GetComponent<ItemStatus>().getRundamState();
+            itemStatus = EquipWepon.GetComponent<ItemStatus>().getRandamState();
             ShortcutManager.ShortcutRandamItemStatus[shortcutManager.GetShortcutNum()] = itemStatus;
         }
         else

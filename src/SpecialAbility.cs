@@ -124,7 +124,7 @@ public class SpecialAbility : MonoBehaviour
             }
     }
 
-    public void InitRnadomID(int id)
+    public void InitRandomID(int id)
     {
         randomID[id - 1] = 0;//ゾンビスライダーの値に従い更新される能力のIDを初期化。回復用メソッド
     }

@@ -73,12 +73,12 @@ public class EndTests
             {
                 Assert.True(tries < 500);
                 ability.RestoreState(1);
-                ability.InitRnadomID(1);
+                ability.InitRandomID(1);
                 ability.RandomGetAbility();
             }
             Assert.True(applied(), status.ToString());
             ability.RestoreState(1);
-            ability.InitRnadomID(1);
+            ability.InitRandomID(1);
             Assert.False(applied(), status.ToString());
         }
         Assert.Equal(100, hp.maxValue);
